@@ -114,6 +114,23 @@ namespace ObserveTools
 		}
 
 		/// <summary>
+		/// Opens the Static Image window on a picture file; zoom is the current zoom factor.
+		/// </summary>
+		public Snapshotform1(P3api api, int zoom, string pictureFilename, Form parentForm) : this()
+		{
+			this.api = api;
+			this.zoom = zoom;
+			this.pictureFilename = pictureFilename;
+			this.parentForm = parentForm;
+			api.UpdateSnapOverlay += new UpdateOverlayEventHandler(UpdateStaticOverlay);
+			moveTimer = new TestTimer();
+			pointsA = new ArrayList();
+			pointsB = new ArrayList();
+			pointsC = new ArrayList();
+			pointsD = new ArrayList();
+		}
+
+		/// <summary>
 		/// Releases the images and detaches from the overlay event before base disposal; runs even
 		/// when disposing is false, so api must still be set.
 		/// </summary>

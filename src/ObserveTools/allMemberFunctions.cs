@@ -21,4 +21,12 @@ namespace ObserveTools
         tabPageMagnification,
         tabNone,
     }
+    /// <summary>
+    /// The window a snapshot is shown in: the Static Image window or the AutoScan window.
+    /// </summary>
+    public enum ImageFormType
+    {
+        StatForm,
+        AutoScan,
+    }
 }

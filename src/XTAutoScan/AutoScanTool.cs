@@ -7,7 +7,8 @@ namespace XTAutoScan
     /// are reordered.
     /// </summary>
     public enum AutoScanSetPage : int
-    { Scan = 0, Regions = 1, Harvest = 2, PixelTrain = 3, SubImageTrain = 4, ObjectTrain = 5, SlideOverview = 6, TiledImage = 7 }
+    { Scan = 0, Regions = 1, Harvest = 2, PixelTrain = 3, SubImageTrain = 4, ObjectTrain = 5, SlideOverview = 6, TiledImage = 7,
+      Tile = 8, Mask = 9, EdgeFind = 10, ThreeClass = 11 }
 
     /// <summary>
     /// Settings for training the pixel classifier; unlike the sub-image and object settings, it

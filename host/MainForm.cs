@@ -1,0 +1,77 @@
+// Example host: a short main window that plays the main instrument program's part. It hands
+// the plug-ins the stand-in P3api, shows the Inspect panel and a ruler, runs login and logoff,
+// shows the status bar, forwards the mouse wheel, and acts on the panel's notifications.
+using System;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using CommonTypesParms;
+using ObserveTools;
+using P3API;
+
+namespace XTHost
+{
+	public class MainForm : Form
+	{
+		private readonly P3api api;
+		public readonly UserControlObserveTools1 Panel;
+		public readonly RulerControl Ruler;
+		public readonly StatusBar StatusBar = new StatusBar();
+		private DateTime lastWheel = DateTime.MinValue;
+
+		public MainForm(string dataFolder)
+		{
+			api = new P3api(dataFolder);
+			api.ParentNotified += OnParentNotified;
+			api.StatusChanged += (text, log) => StatusBar.Text = text ?? "";
+			api.KeyGivenToMainform += key => { if (key == Keys.Escape) Activate(); };
+			Text = "XT host";
+			ClientSize = new Size(560, 420);
+			Menu = new MainMenu(new[] {
+				new MenuItem("&Tools", new[] {
+					new MenuItem("&Options...", (s, e) => Panel.DisplayOptions()),
+					new MenuItem("Take &AutoScan snapshot", (s, e) => Panel.TakeAutoScanSnapshot()),
+					new MenuItem("&Tiled AutoScan", (s, e) => Panel.DisplayAutoScanTiledForm()) }) });
+			Panel = new UserControlObserveTools1(this);
+			Panel.Location = new Point(8, 8);
+			Ruler = new RulerControl();
+			Ruler.Location = new Point(344, 8);
+			Controls.Add(Panel);
+			Controls.Add(Ruler);
+			Controls.Add(StatusBar);
+			Load += (s, e) => Panel.UserLogin();
+			FormClosing += (s, e) => Panel.UserLogoff();
+		}
+
+		/// <summary>How the plug-ins reach the main program.</summary>
+		public P3api GetApiInterface(int version) { return api; }
+
+		protected override void OnMouseWheel(MouseEventArgs e)
+		{
+			base.OnMouseWheel(e);
+			DateTime now = DateTime.Now;
+			Panel.panel1_ProcMouseWheelEvent(e.Delta / 120, (now - lastWheel).TotalSeconds);
+			lastWheel = now;
+		}
+
+		/// <summary>The main program's part of the panel's notifications.</summary>
+		private void OnParentNotified(userControlClicks click, userControlTypes source, object value)
+		{
+			switch (click)
+			{
+				case userControlClicks.conSnapImage:
+					using (Bitmap frame = api.SaveImage(0, 0))
+						api.image.SaveImageToFile((string)value, frame, api.GetImagePropValues());
+					break;
+			}
+		}
+
+		[STAThread]
+		public static void Main(string[] args)
+		{
+			Application.EnableVisualStyles();
+			string data = args.Length > 0 ? args[0] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
+			Application.Run(new MainForm(data));
+		}
+	}
+}

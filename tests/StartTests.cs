@@ -1,0 +1,24 @@
+using P3Controls;
+using Xunit;
+
+namespace XT.Tests
+{
+	public class StartTests
+	{
+		[Fact]
+		public void PanelLoadsInHostWithInstalledObjectivesOnSlider()
+		{
+			var host = Host.Start();
+			try
+			{
+				var api = host.GetApiInterface(1);
+				var slider = Host.Field<MagSlider>(host.Panel, "magSlider1");
+				int installed = 0;
+				foreach (string name in api.hardware.TurretNames) if (name != "") installed++;
+				Assert.Equal(installed, slider.StopCount);
+				Assert.Equal("2", Host.Field<System.Windows.Forms.Label>(host.Panel, "labelZoom").Text);
+			}
+			finally { host.Close(); }
+		}
+	}
+}

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using XTHost;
@@ -23,12 +25,36 @@ namespace XT.Tests
 		{
 			for (int i = 0; i < 5; i++) Application.DoEvents();
 		}
+		/// <summary>Runs act while closing every message box it shows with the given answer;
+		/// returns the texts of those message boxes.</summary>
+		public static List<string> AnswerMessageBoxes(Action act, DialogResult answer = DialogResult.OK)
+		{
+			var texts = new List<string>();
+			var timer = new Timer { Interval = 100 };
+			timer.Tick += (s, e) =>
+			{
+				foreach (Form f in new ArrayList(Application.OpenForms))
+				{
+					if (!f.GetType().FullName.Contains("MessageBox")) continue;
+					texts.Add(Field<string>(f, "msgbox_text"));
+					f.DialogResult = answer;
+					f.Close();
+				}
+			};
+			timer.Start();
+			try { act(); Pump(); }
+			finally { timer.Stop(); timer.Dispose(); }
+			return texts;
+		}
 		/// <summary>A private field or property of a form, for what the screen shows.</summary>
 		public static T Field<T>(object o, string name)
 		{
-			var t = o.GetType();
-			var f = t.GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
-			return (T)f.GetValue(o);
+			for (var t = o.GetType(); t != null; t = t.BaseType)
+			{
+				var f = t.GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
+				if (f != null) return (T)f.GetValue(o);
+			}
+			throw new ArgumentException(name);
 		}
 	}
 }

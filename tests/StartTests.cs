@@ -20,5 +20,18 @@ namespace XT.Tests
 			}
 			finally { host.Close(); }
 		}
+
+		[Fact]
+		public void AutoScanMenuShowsTheLicenceRefusal()
+		{
+			var host = Host.Start();
+			try
+			{
+				var texts = Host.AnswerMessageBoxes(() => host.Panel.DisplayAutoScanTiledForm());
+				Assert.Contains(texts, t => t.Contains("licence"));
+				Assert.False(host.GetApiInterface(1).AutoScanOpened);
+			}
+			finally { host.Close(); }
+		}
 	}
 }

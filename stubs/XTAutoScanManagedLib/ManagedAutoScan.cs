@@ -29,15 +29,13 @@ namespace XTAutoScanManagedLib {
         public bool InteriorFlag, CopiedActGroup, Selected;
         public double dProbability, Size;
 
-        public void CalcBoundaries() {
+        public void CalcBoundaries() { Box(out topPoint, out endPoint); }
+
+        void Box(out XTPoint top, out XTPoint end) {
             int x0 = int.MaxValue, y0 = int.MaxValue, x1 = int.MinValue, y1 = int.MinValue;
-            foreach (XTPoint p in points) {
-                x0 = Math.Min(x0, p.x); y0 = Math.Min(y0, p.y);
-                x1 = Math.Max(x1, p.x); y1 = Math.Max(y1, p.y);
-            }
-            if (points.Count == 0) { x0 = y0 = x1 = y1 = 0; }
-            topPoint = new XTPoint(x0, y0);
-            endPoint = new XTPoint(x1, y1);
+            foreach (XTPoint p in points) { x0 = Math.Min(x0, p.x); y0 = Math.Min(y0, p.y); x1 = Math.Max(x1, p.x); y1 = Math.Max(y1, p.y); }
+            if (points.Count == 0) x0 = y0 = x1 = y1 = 0;
+            top = new XTPoint(x0, y0); end = new XTPoint(x1, y1);
         }
 
         /// <summary>exact: point in polygon (outline vertices count as inside); otherwise bounding box.</summary>
@@ -45,12 +43,8 @@ namespace XTAutoScanManagedLib {
             int n = points.Count;
             if (point == null || n == 0) return false;
             if (!exact) {
-                bool any = false; int x0 = 0, y0 = 0, x1 = 0, y1 = 0;
-                foreach (XTPoint p in points) {
-                    if (!any) { x0 = x1 = p.x; y0 = y1 = p.y; any = true; }
-                    x0 = Math.Min(x0, p.x); y0 = Math.Min(y0, p.y); x1 = Math.Max(x1, p.x); y1 = Math.Max(y1, p.y);
-                }
-                return point.x >= x0 && point.x <= x1 && point.y >= y0 && point.y <= y1;
+                XTPoint t, e; Box(out t, out e);
+                return point.x >= t.x && point.x <= e.x && point.y >= t.y && point.y <= e.y;
             }
             bool inside = false;
             for (int i = 0, j = n - 1; i < n; j = i++) {
@@ -70,19 +64,15 @@ namespace XTAutoScanManagedLib {
         public XTPoint imageDim = new XTPoint(0, 0);
         public string ImageFile = "", TrainingFile = "";
         public bool bGetHoles;
-        public long lMaxROISize, lMaxROICount;
+        public long lMaxROISize, lMaxROICount; // pixels / count, 0 = no limit
     }
 
     public class ManagedSubImageSetting {
-        public int iMinROISize, iSubImageSize, iClasChoice, iDebugFlag;
-        public float fLLROffset, fNumMode;
-        public string TrainingFile = "";
+        public int iMinROISize, iSubImageSize, iClasChoice, iDebugFlag; public float fLLROffset, fNumMode; public string TrainingFile = "";
     }
 
     public class ManagedObjectSetting {
-        public int iMinROISize, iClasChoice, iDebugFlag;
-        public float fLLROffset, fNumMode;
-        public string TrainingFile = "";
+        public int iMinROISize, iClasChoice, iDebugFlag; public float fLLROffset, fNumMode; public string TrainingFile = "";
     }
 
     /// <summary>Mixture of Gaussians with diagonal covariance.</summary>
@@ -107,26 +97,19 @@ namespace XTAutoScanManagedLib {
                 for (int d = 0; d < mk.Length; d++) { double e = f[d] - mk[d]; s -= 0.5 * e * e / vk[d]; }
                 buf[k] = s; if (s > best) best = s;
             }
-            double sum = 0;
-            for (int k = 0; k < w.Count; k++) sum += Math.Exp(buf[k] - best);
+            double sum = 0; for (int k = 0; k < w.Count; k++) sum += Math.Exp(buf[k] - best);
             return best + Math.Log(sum);
         }
 
         /// <summary>Same model with every variance multiplied (stands in for a class without samples).</summary>
         public Gmm Broad(double factor) {
-            var g = new Gmm();
-            for (int k = 0; k < w.Count; k++) {
-                g.w.Add(w[k]); g.m.Add((double[])m[k].Clone());
-                double[] vk = (double[])v[k].Clone();
-                for (int d = 0; d < vk.Length; d++) vk[d] *= factor;
-                g.v.Add(vk);
-            }
+            var g = new Gmm { w = new List<double>(w), m = new List<double[]>(m) };
+            foreach (double[] vk in v) g.v.Add(Array.ConvertAll(vk, x => x * factor));
             g.Prepare(); return g;
         }
 
         static double Dist(double[] a, double[] b, double[] wt) {
-            double s = 0;
-            for (int d = 0; d < a.Length; d++) { double e = a[d] - b[d]; s += e * e * wt[d]; }
+            double s = 0; for (int d = 0; d < a.Length; d++) s += (a[d] - b[d]) * (a[d] - b[d]) * wt[d];
             return s;
         }
 
@@ -138,12 +121,8 @@ namespace XTAutoScanManagedLib {
             var dist = new double[n];
             while (C.Count < K) {
                 double sum = 0;
-                for (int i = 0; i < n; i++) {
-                    double b = double.MaxValue;
-                    foreach (double[] c in C) b = Math.Min(b, Dist(X[i], c, wt));
-                    dist[i] = b; sum += b;
-                }
-                if (sum <= 0) break;
+                for (int i = 0; i < n; i++) { dist[i] = double.MaxValue; foreach (double[] c in C) dist[i] = Math.Min(dist[i], Dist(X[i], c, wt)); sum += dist[i]; }
+                if (sum <= 0) break; // all samples identical
                 double r = rnd.NextDouble() * sum; int pick = n - 1;
                 for (int i = 0; i < n; i++) { r -= dist[i]; if (r <= 0) { pick = i; break; } }
                 C.Add((double[])X[pick].Clone());
@@ -166,10 +145,7 @@ namespace XTAutoScanManagedLib {
             for (int it = 0; ; it++) {
                 Gmm g = MStep(X, R, K, floor);
                 if (it == 5) return g;
-                for (int i = 0; i < n; i++) {
-                    double lp = g.LogPdf(X[i]);
-                    for (int k = 0; k < K; k++) R[i][k] = k < g.w.Count ? Math.Exp(g.buf[k] - lp) : 0;
-                }
+                for (int i = 0; i < n; i++) { double lp = g.LogPdf(X[i]); for (int k = 0; k < K; k++) R[i][k] = k < g.w.Count ? Math.Exp(g.buf[k] - lp) : 0; }
             }
         }
 
@@ -181,10 +157,7 @@ namespace XTAutoScanManagedLib {
                 for (int i = 0; i < n; i++) { double r = R[i][k]; nk += r; for (int d = 0; d < dims; d++) mu[d] += r * X[i][d]; }
                 if (nk < 1e-9) continue;
                 for (int d = 0; d < dims; d++) mu[d] /= nk;
-                for (int i = 0; i < n; i++) {
-                    double r = R[i][k]; if (r == 0) continue;
-                    for (int d = 0; d < dims; d++) { double e = X[i][d] - mu[d]; va[d] += r * e * e; }
-                }
+                for (int i = 0; i < n; i++) for (int d = 0; d < dims; d++) va[d] += R[i][k] * (X[i][d] - mu[d]) * (X[i][d] - mu[d]);
                 for (int d = 0; d < dims; d++) va[d] = Math.Max(va[d] / nk, floor[d]);
                 g.w.Add(nk / n); g.m.Add(mu); g.v.Add(va);
             }
@@ -206,6 +179,9 @@ namespace XTAutoScanManagedLib {
         bool multi; double offset, thr;
 
         public Trained(string kind) { this.kind = kind; }
+        public Trained(string kind, int minSize, int clas, float offset, float numMode) : this(kind) {
+            Put("iMinROISize", minSize); Put("iClasChoice", clas); Put("fLLROffset", offset); Put("fNumMode", numMode);
+        }
         public void Put(string key, object value) { set[key] = Convert.ToString(value, IC); }
         public int Int(string key) { string s; return set.TryGetValue(key, out s) ? int.Parse(s, IC) : 0; }
         public float Flt(string key) { string s; return set.TryGetValue(key, out s) ? float.Parse(s, IC) : 0f; }
@@ -225,25 +201,17 @@ namespace XTAutoScanManagedLib {
             foreach (var l in smp) foreach (double[] s in l) for (int d = 0; d < dims; d++) mean[d] += s[d] / n;
             foreach (var l in smp) foreach (double[] s in l) for (int d = 0; d < dims; d++) var[d] += (s[d] - mean[d]) * (s[d] - mean[d]) / n;
             var floor = new double[dims]; var wt = new double[dims];
-            for (int d = 0; d < dims; d++) {
-                floor[d] = 0.01 * var[d] + Math.Pow(0.05 * mean[d], 2) + 1e-4;
-                wt[d] = 1.0 / (var[d] + floor[d]);
-            }
+            for (int d = 0; d < dims; d++) { floor[d] = 0.01 * var[d] + Math.Pow(0.05 * mean[d], 2) + 1e-4; wt[d] = 1.0 / (var[d] + floor[d]); }
             int K = Int("iClasChoice") == 2 ? Math.Max(1, (int)Math.Floor(Flt("fNumMode"))) : 1;
-            for (int c = 0; c < 2; c++)
-                if (smp[c].Count > 0) gmm[c] = Gmm.Fit(smp[c], K, floor, wt, new Random(1 + c));
-            for (int c = 0; c < 2; c++)
-                if (smp[c].Count == 0) gmm[c] = gmm[1 - c].Broad(25);
-            Prepare();
-            return true;
+            for (int c = 0; c < 2; c++) if (smp[c].Count > 0) gmm[c] = Gmm.Fit(smp[c], K, floor, wt, new Random(1 + c));
+            for (int c = 0; c < 2; c++) if (smp[c].Count == 0) gmm[c] = gmm[1 - c].Broad(25);
+            Prepare(); return true;
         }
 
         void Prepare() {
-            multi = Int("iClasChoice") == 2;
-            offset = Flt("fLLROffset");
-            double nm = Flt("fNumMode");
-            thr = Math.Round(nm - Math.Floor(nm), 2);
-            if (thr <= 0) thr = 0.5;
+            multi = Int("iClasChoice") == 2; offset = Flt("fLLROffset");
+            double nm = Flt("fNumMode"); thr = Math.Round(nm - Math.Floor(nm), 2);
+            if (thr <= 0) thr = 0.5; // "probability" 0 would make every pixel ROI
         }
 
         /// <summary>Posterior of ROI (0..1); roi tells the decision (LLR + offset > 0, or posterior > threshold).</summary>
@@ -256,8 +224,7 @@ namespace XTAutoScanManagedLib {
         static double Sig(double z) { z = Math.Max(-50, Math.Min(50, z)); return 1.0 / (1.0 + Math.Exp(-z)); }
 
         static string Join(IEnumerable<double> vals) {
-            var parts = new List<string>();
-            foreach (double x in vals) parts.Add(x.ToString("R", IC));
+            var parts = new List<string>(); foreach (double x in vals) parts.Add(x.ToString("R", IC));
             return string.Join(" ", parts.ToArray());
         }
 
@@ -265,14 +232,11 @@ namespace XTAutoScanManagedLib {
             string dir = Path.GetDirectoryName(path);
             if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
             using (var wr = new StreamWriter(path, false)) {
-                wr.WriteLine("# XTAutoScanManagedLib stand-in training file");
-                wr.WriteLine("kind=" + kind);
-                wr.WriteLine("dims=" + dims.ToString(IC));
+                wr.WriteLine("# XTAutoScanManagedLib stand-in training file"); wr.WriteLine("kind=" + kind); wr.WriteLine("dims=" + dims.ToString(IC));
                 foreach (var kv in set) wr.WriteLine(kv.Key + "=" + kv.Value);
                 for (int c = 0; c < 2; c++)
                     for (int k = 0; k < gmm[c].w.Count; k++) {
-                        var vals = new List<double> { gmm[c].w[k] };
-                        vals.AddRange(gmm[c].m[k]); vals.AddRange(gmm[c].v[k]);
+                        var vals = new List<double> { gmm[c].w[k] }; vals.AddRange(gmm[c].m[k]); vals.AddRange(gmm[c].v[k]);
                         wr.WriteLine("gmm." + Cls[c] + "=" + Join(vals));
                     }
                 for (int c = 0; c < 2; c++)
@@ -285,30 +249,20 @@ namespace XTAutoScanManagedLib {
             var t = new Trained(null);
             t.gmm[0] = new Gmm(); t.gmm[1] = new Gmm();
             foreach (string raw in File.ReadAllLines(path)) {
-                string line = raw.Trim();
-                int eq = line.IndexOf('=');
-                if (line.Length == 0 || line[0] == '#' || eq < 1) continue;
+                string line = raw.Trim(); int eq = line.IndexOf('=');
+                if (line.StartsWith("#") || eq < 1) continue;
                 string key = line.Substring(0, eq).Trim(), val = line.Substring(eq + 1).Trim();
-                if (key == "kind") { t.kind = val; continue; }
-                if (key == "dims") { t.dims = int.Parse(val, IC); continue; }
-                int c = key.EndsWith(".roi") ? 1 : 0;
-                if (key.StartsWith("gmm.") || key.StartsWith("sample.")) {
-                    string[] parts = val.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                    var x = new double[parts.Length];
-                    for (int i = 0; i < parts.Length; i++) x[i] = double.Parse(parts[i], IC);
-                    if (key.StartsWith("sample.")) {
-                        if (x.Length != t.dims) throw new InvalidDataException("Bad sample line in " + path);
-                        t.smp[c].Add(x);
-                    }
-                    else {
-                        if (x.Length != 1 + 2 * t.dims) throw new InvalidDataException("Bad model line in " + path);
-                        var mu = new double[t.dims]; var va = new double[t.dims];
-                        Array.Copy(x, 1, mu, 0, t.dims); Array.Copy(x, 1 + t.dims, va, 0, t.dims);
-                        t.gmm[c].w.Add(x[0]); t.gmm[c].m.Add(mu); t.gmm[c].v.Add(va);
-                    }
-                    continue;
+                int c = key.EndsWith(".roi") ? 1 : 0, d = t.dims;
+                double[] x = Array.ConvertAll(val.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries), q => double.Parse(q, IC));
+                if (key == "kind") t.kind = val;
+                else if (key == "dims") t.dims = int.Parse(val, IC);
+                else if (key.StartsWith("sample.") && x.Length == d) t.smp[c].Add(x);
+                else if (key.StartsWith("gmm.") && x.Length == 1 + 2 * d) {
+                    t.gmm[c].w.Add(x[0]); t.gmm[c].m.Add(new double[d]); t.gmm[c].v.Add(new double[d]);
+                    Array.Copy(x, 1, t.gmm[c].m[t.gmm[c].w.Count - 1], 0, d); Array.Copy(x, 1 + d, t.gmm[c].v[t.gmm[c].w.Count - 1], 0, d);
                 }
-                t.set[key] = val;
+                else if (key.StartsWith("sample.") || key.StartsWith("gmm.")) throw new InvalidDataException("Bad line in " + path + ": " + key);
+                else t.set[key] = val;
             }
             if (t.kind == null || (expectKind != null && t.kind != expectKind) || t.dims < 1
                 || t.gmm[0].w.Count == 0 || t.gmm[1].w.Count == 0)
@@ -326,19 +280,20 @@ namespace XTAutoScanManagedLib {
 
         static readonly int[] DX = { 1, 1, 0, -1, -1, -1, 0, 1 }, DY = { 0, 1, 1, 1, 0, -1, -1, -1 };
         int W, H;
-        int[] rgb; float[] gray; double[] sum1, sum2;   // current image; integral images for mode 1
+        int[] rgb; float[] gray;                          // current image
         List<Cand> pixCands = new List<Cand>(), texCands; // last pixel result, last texture result
         readonly Dictionary<ManagedRegion, Cand> known = new Dictionary<ManagedRegion, Cand>();
+
+        // The caller's lists may still change on the UI thread: work on a snapshot.
+        static object[] Items(ArrayList l) { return l == null ? new object[0] : l.ToArray(); }
 
         // ---------------------------------------------------------------- pixel stage
         public bool DoPixelProcessing(ManagedPixelSetting setting, ArrayList bck, ArrayList roi) {
             if (setting == null || !LoadImage(setting.ImageFile)) return false;
-            var t = new Trained("pixel");
-            t.Put("iProcMode", setting.iProcMode); t.Put("iClasChoice", setting.iClasChoice);
-            t.Put("fLLROffset", setting.fLLROffset); t.Put("fNumMode", setting.fNumMode);
-            t.Put("iMinROISize", setting.iMinROISize); t.Put("iAreaInfluence", setting.iAreaInfluence);
+            var t = new Trained("pixel", setting.iMinROISize, setting.iClasChoice, setting.fLLROffset, setting.fNumMode);
+            t.Put("iProcMode", setting.iProcMode); t.Put("iAreaInfluence", setting.iAreaInfluence);
             int mode = setting.iProcMode, r = Math.Max(0, setting.iAreaInfluence);
-            object[][] clicks = { bck == null ? new object[0] : bck.ToArray(), roi == null ? new object[0] : roi.ToArray() };
+            object[][] clicks = { Items(bck), Items(roi) };
             for (int c = 0; c < 2; c++)
                 foreach (XTPoint p in clicks[c])
                     for (int dy = -r; dy <= r; dy++)
@@ -380,23 +335,10 @@ namespace XTAutoScanManagedLib {
             int c = rgb[i];
             f[0] = (c >> 16) & 255; f[1] = (c >> 8) & 255; f[2] = c & 255;
             if (mode != 1) return;
-            if (sum1 == null) Integrals();
-            int x = i % W, y = i / W, x0 = Math.Max(0, x - 2), y0 = Math.Max(0, y - 2), x1 = Math.Min(W, x + 3), y1 = Math.Min(H, y + 3);
-            int a = y0 * (W + 1) + x0, b = y0 * (W + 1) + x1, cc = y1 * (W + 1) + x0, d = y1 * (W + 1) + x1;
-            double cnt = (x1 - x0) * (y1 - y0), m = (sum1[d] - sum1[b] - sum1[cc] + sum1[a]) / cnt;
-            f[3] = m; f[4] = Math.Sqrt(Math.Max(0, (sum2[d] - sum2[b] - sum2[cc] + sum2[a]) / cnt - m * m));
-        }
-
-        void Integrals() {
-            sum1 = new double[(W + 1) * (H + 1)]; sum2 = new double[(W + 1) * (H + 1)];
-            for (int y = 0; y < H; y++) {
-                double r1 = 0, r2 = 0;
-                for (int x = 0; x < W; x++) {
-                    double g = gray[y * W + x]; r1 += g; r2 += g * g;
-                    int k = (y + 1) * (W + 1) + x + 1;
-                    sum1[k] = sum1[k - W - 1] + r1; sum2[k] = sum2[k - W - 1] + r2;
-                }
-            }
+            int x = i % W, y = i / W; double s1 = 0, s2 = 0, cnt = 0;
+            for (int yy = Math.Max(0, y - 2); yy <= Math.Min(H - 1, y + 2); yy++)
+                for (int xx = Math.Max(0, x - 2); xx <= Math.Min(W - 1, x + 2); xx++) { double g = gray[yy * W + xx]; s1 += g; s2 += g * g; cnt++; }
+            f[3] = s1 / cnt; f[4] = Math.Sqrt(Math.Max(0, s2 / cnt - f[3] * f[3]));
         }
 
         bool LoadImage(string path) {
@@ -409,11 +351,7 @@ namespace XTAutoScanManagedLib {
                 W = w; H = h; rgb = px;
             }
             gray = new float[W * H];
-            for (int i = 0; i < gray.Length; i++) {
-                int c = rgb[i];
-                gray[i] = 0.299f * ((c >> 16) & 255) + 0.587f * ((c >> 8) & 255) + 0.114f * (c & 255);
-            }
-            sum1 = sum2 = null;
+            for (int i = 0; i < gray.Length; i++) gray[i] = 0.299f * ((rgb[i] >> 16) & 255) + 0.587f * ((rgb[i] >> 8) & 255) + 0.114f * (rgb[i] & 255);
             return true;
         }
 
@@ -458,10 +396,7 @@ namespace XTAutoScanManagedLib {
                 List<int> comp = Flood(i, q => mask[q], true, mark, 1);
                 int ci = comps.Count; comps.Add(comp);
                 // holes: pixels of the bounding box not reachable from outside through non-members
-                int x0 = W, y0 = H, x1 = 0, y1 = 0;
-                foreach (int p in comp) { x0 = Math.Min(x0, p % W); x1 = Math.Max(x1, p % W); y0 = Math.Min(y0, p / W); y1 = Math.Max(y1, p / W); }
-                int lw = x1 - x0 + 3, lh = y1 - y0 + 3; var loc = new byte[lw * lh];
-                foreach (int p in comp) loc[(p / W - y0 + 1) * lw + p % W - x0 + 1] = 1;
+                int x0, y0, lw, lh; byte[] loc = Local(comp, out x0, out y0, out lw, out lh);
                 var stack = new Stack<int>(); stack.Push(0); loc[0] = 2;
                 while (stack.Count > 0) {
                     int q = stack.Pop(), qx = q % lw, qy = q / lw;
@@ -508,15 +443,19 @@ namespace XTAutoScanManagedLib {
             return res;
         }
 
+        /// <summary>Mask (1 = member) of the pixels' bounding box with a 1-pixel empty border.</summary>
+        byte[] Local(List<int> pix, out int x0, out int y0, out int lw, out int lh) {
+            int x1 = 0, y1 = 0; x0 = W; y0 = H;
+            foreach (int p in pix) { x0 = Math.Min(x0, p % W); x1 = Math.Max(x1, p % W); y0 = Math.Min(y0, p / W); y1 = Math.Max(y1, p / W); }
+            lw = x1 - x0 + 3; lh = y1 - y0 + 3; var loc = new byte[lw * lh];
+            foreach (int p in pix) loc[(p / W - y0 + 1) * lw + p % W - x0 + 1] = 1;
+            return loc;
+        }
+
         /// <summary>Region from a connected pixel set: Moore-traced outline (closed), area, mean posterior.</summary>
         Cand MakeCand(List<int> pix, float[] post, bool hole) {
-            int x0 = W, y0 = H, x1 = 0, y1 = 0; double ps = 0;
-            foreach (int p in pix) {
-                x0 = Math.Min(x0, p % W); x1 = Math.Max(x1, p % W); y0 = Math.Min(y0, p / W); y1 = Math.Max(y1, p / W);
-                ps += hole ? 1 - post[p] : post[p];
-            }
-            int lw = x1 - x0 + 3, lh = y1 - y0 + 3; var loc = new byte[lw * lh];
-            foreach (int p in pix) loc[(p / W - y0 + 1) * lw + p % W - x0 + 1] = 1;
+            double ps = 0; foreach (int p in pix) ps += hole ? 1 - post[p] : post[p];
+            int x0, y0, lw, lh; byte[] loc = Local(pix, out x0, out y0, out lw, out lh);
             int s = 0; while (loc[s] == 0) s++;
             var off = new int[8]; for (int d = 0; d < 8; d++) off[d] = DY[d] * lw + DX[d];
             var pts = new ArrayList(); int cur = s, dir = 7, first = -1;
@@ -579,21 +518,19 @@ namespace XTAutoScanManagedLib {
         // ---------------------------------------------------------------- texture stage
         public bool DoSubImageProcessing(ManagedSubImageSetting setting, ArrayList bck, ArrayList roi) {
             if (setting == null || rgb == null) return false;
-            var t = new Trained("texture");
+            var t = new Trained("texture", setting.iMinROISize, setting.iClasChoice, setting.fLLROffset, setting.fNumMode);
             int S = Math.Max(2, Math.Min(setting.iSubImageSize, Math.Min(W, H)));
-            t.Put("iSubImageSize", S); t.Put("iMinROISize", setting.iMinROISize); t.Put("iClasChoice", setting.iClasChoice);
-            t.Put("fLLROffset", setting.fLLROffset); t.Put("fNumMode", setting.fNumMode);
-            object[][] polys = { bck == null ? new object[0] : bck.ToArray(), roi == null ? new object[0] : roi.ToArray() };
+            t.Put("iSubImageSize", S);
+            object[][] polys = { Items(bck), Items(roi) };
             for (int c = 0; c < 2; c++)
                 foreach (ManagedRegion pr in polys[c]) {
                     int got = 0;
                     for (int y = 0; y + S <= H; y += S)
                         for (int x = 0; x + S <= W; x += S)
                             if (pr.HitTest(new XTPoint(x + S / 2, y + S / 2), true)) { t.smp[c].Add(BlockFeat(x, y, S)); got++; }
-                    if (got == 0 && pr.points.Count > 0)
-                    {   // polygon smaller than a block: one block at its centre
+                    if (got == 0 && pr.points.Count > 0) { // polygon smaller than a block: one block at its centre
                         pr.CalcBoundaries();
-                        t.smp[c].Add(BlockFeat((pr.topPoint.x + pr.endPoint.x) / 2 - S / 2, (pr.topPoint.y + pr.endPoint.y) / 2 - S / 2, S));
+                        t.smp[c].Add(BlockFeat((pr.topPoint.x + pr.endPoint.x - S) / 2, (pr.topPoint.y + pr.endPoint.y - S) / 2, S));
                     }
                 }
             if (!t.Fit()) return false;
@@ -651,10 +588,8 @@ namespace XTAutoScanManagedLib {
         // ---------------------------------------------------------------- morphology stage
         public bool DoObjectProcessing(ManagedObjectSetting setting, ArrayList bck, ArrayList roi) {
             if (setting == null || rgb == null) return false;
-            var t = new Trained("object");
-            t.Put("iMinROISize", setting.iMinROISize); t.Put("iClasChoice", setting.iClasChoice);
-            t.Put("fLLROffset", setting.fLLROffset); t.Put("fNumMode", setting.fNumMode);
-            object[][] objs = { bck == null ? new object[0] : bck.ToArray(), roi == null ? new object[0] : roi.ToArray() };
+            var t = new Trained("object", setting.iMinROISize, setting.iClasChoice, setting.fLLROffset, setting.fNumMode);
+            object[][] objs = { Items(bck), Items(roi) };
             for (int c = 0; c < 2; c++)
                 foreach (ManagedRegion r in objs[c]) { Cand k = CandOf(r); if (k.pix.Length > 0) t.smp[c].Add(ObjFeat(k)); }
             if (!t.Fit()) return false;

@@ -28,7 +28,6 @@ namespace XTAutoScanManagedLib {
         public int iBckRoi, SpotRadius, RegionBelongTo, RegionNum, Frame, ObjID;
         public bool InteriorFlag, CopiedActGroup, Selected;
         public double dProbability, Size;
-
         public void CalcBoundaries() { Box(out topPoint, out endPoint); }
 
         void Box(out XTPoint top, out XTPoint end) {
@@ -50,8 +49,7 @@ namespace XTAutoScanManagedLib {
             for (int i = 0, j = n - 1; i < n; j = i++) {
                 XTPoint a = (XTPoint)points[i], b = (XTPoint)points[j];
                 if (a.x == point.x && a.y == point.y) return true;
-                if ((a.y > point.y) != (b.y > point.y) &&
-                    point.x < (double)(b.x - a.x) * (point.y - a.y) / (b.y - a.y) + a.x)
+                if ((a.y > point.y) != (b.y > point.y) && point.x < (double)(b.x - a.x) * (point.y - a.y) / (b.y - a.y) + a.x)
                     inside = !inside;
             }
             return inside;
@@ -84,9 +82,8 @@ namespace XTAutoScanManagedLib {
         public void Prepare() {
             cst = new double[w.Count]; buf = new double[w.Count];
             for (int k = 0; k < w.Count; k++) {
-                double c = Math.Log(Math.Max(w[k], 1e-12));
-                foreach (double vd in v[k]) c -= 0.5 * Math.Log(2 * Math.PI * vd);
-                cst[k] = c;
+                cst[k] = Math.Log(Math.Max(w[k], 1e-12));
+                foreach (double vd in v[k]) cst[k] -= 0.5 * Math.Log(2 * Math.PI * vd);
             }
         }
 
@@ -109,14 +106,12 @@ namespace XTAutoScanManagedLib {
         }
 
         static double Dist(double[] a, double[] b, double[] wt) {
-            double s = 0; for (int d = 0; d < a.Length; d++) s += (a[d] - b[d]) * (a[d] - b[d]) * wt[d];
-            return s;
+            double s = 0; for (int d = 0; d < a.Length; d++) s += (a[d] - b[d]) * (a[d] - b[d]) * wt[d]; return s;
         }
 
-        /// <summary>k-means++ initialisation, 10 k-means passes, then 5 EM iterations.</summary>
+        /// <summary>k-means++ seeds, nearest-seed assignment, then 10 EM iterations.</summary>
         public static Gmm Fit(List<double[]> X, int K, double[] floor, double[] wt, Random rnd) {
-            int n = X.Count, dims = X[0].Length;
-            K = Math.Max(1, Math.Min(K, n));
+            int n = X.Count; K = Math.Max(1, Math.Min(K, n));
             var C = new List<double[]> { (double[])X[rnd.Next(n)].Clone() };
             var dist = new double[n];
             while (C.Count < K) {
@@ -128,30 +123,21 @@ namespace XTAutoScanManagedLib {
                 C.Add((double[])X[pick].Clone());
             }
             K = C.Count;
-            var asg = new int[n];
-            for (int it = 0; it < 10; it++) {
-                var acc = new double[K, dims]; var cnt = new int[K];
-                for (int i = 0; i < n; i++) {
-                    int bk = 0; double bd = double.MaxValue;
-                    for (int k = 0; k < K; k++) { double dd = Dist(X[i], C[k], wt); if (dd < bd) { bd = dd; bk = k; } }
-                    asg[i] = bk; cnt[bk]++;
-                    for (int d = 0; d < dims; d++) acc[bk, d] += X[i][d];
-                }
-                for (int k = 0; k < K; k++)
-                    if (cnt[k] > 0) for (int d = 0; d < dims; d++) C[k][d] = acc[k, d] / cnt[k];
+            var R = new double[n][]; // start from the hard assignment to the nearest seed
+            for (int i = 0; i < n; i++) {
+                R[i] = new double[K]; int bk = 0;
+                for (int k = 1; k < K; k++) if (Dist(X[i], C[k], wt) < Dist(X[i], C[bk], wt)) bk = k;
+                R[i][bk] = 1;
             }
-            var R = new double[n][];
-            for (int i = 0; i < n; i++) { R[i] = new double[K]; R[i][asg[i]] = 1; }
             for (int it = 0; ; it++) {
                 Gmm g = MStep(X, R, K, floor);
-                if (it == 5) return g;
+                if (it == 10) return g;
                 for (int i = 0; i < n; i++) { double lp = g.LogPdf(X[i]); for (int k = 0; k < K; k++) R[i][k] = k < g.w.Count ? Math.Exp(g.buf[k] - lp) : 0; }
             }
         }
 
         static Gmm MStep(List<double[]> X, double[][] R, int K, double[] floor) {
-            int n = X.Count, dims = X[0].Length;
-            var g = new Gmm();
+            int n = X.Count, dims = X[0].Length; var g = new Gmm();
             for (int k = 0; k < K; k++) {
                 double nk = 0; var mu = new double[dims]; var va = new double[dims];
                 for (int i = 0; i < n; i++) { double r = R[i][k]; nk += r; for (int d = 0; d < dims; d++) mu[d] += r * X[i][d]; }
@@ -170,13 +156,11 @@ namespace XTAutoScanManagedLib {
         static readonly CultureInfo IC = CultureInfo.InvariantCulture;
         static readonly string[] Cls = { "bck", "roi" };
         const int MaxSamples = 20000;
-
-        public string kind;
-        public int dims;
+        public string kind; public int dims;
         public SortedDictionary<string, string> set = new SortedDictionary<string, string>();
         public List<double[]>[] smp = { new List<double[]>(), new List<double[]>() };
         public Gmm[] gmm = new Gmm[2];
-        bool multi; double offset, thr;
+        bool multi; double offset, thr; // decision rule, from the settings
 
         public Trained(string kind) { this.kind = kind; }
         public Trained(string kind, int minSize, int clas, float offset, float numMode) : this(kind) {
@@ -220,7 +204,6 @@ namespace XTAutoScanManagedLib {
             if (multi) { double p = Sig(llr); roi = p > thr; return p; }
             double z = llr + offset; roi = z > 0; return Sig(z);
         }
-
         static double Sig(double z) { z = Math.Max(-50, Math.Min(50, z)); return 1.0 / (1.0 + Math.Exp(-z)); }
 
         static string Join(IEnumerable<double> vals) {
@@ -244,28 +227,28 @@ namespace XTAutoScanManagedLib {
             }
         }
 
+        static double[] Part(double[] x, int from, int len) { var r = new double[len]; Array.Copy(x, from, r, 0, len); return r; }
+
         /// <summary>Reads a training file; expectKind null accepts any kind.</summary>
         public static Trained Load(string path, string expectKind) {
-            var t = new Trained(null);
-            t.gmm[0] = new Gmm(); t.gmm[1] = new Gmm();
+            var t = new Trained(null) { gmm = new[] { new Gmm(), new Gmm() } };
             foreach (string raw in File.ReadAllLines(path)) {
                 string line = raw.Trim(); int eq = line.IndexOf('=');
                 if (line.StartsWith("#") || eq < 1) continue;
                 string key = line.Substring(0, eq).Trim(), val = line.Substring(eq + 1).Trim();
                 int c = key.EndsWith(".roi") ? 1 : 0, d = t.dims;
-                double[] x = Array.ConvertAll(val.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries), q => double.Parse(q, IC));
+                bool sample = key.StartsWith("sample."), model = key.StartsWith("gmm.");
                 if (key == "kind") t.kind = val;
                 else if (key == "dims") t.dims = int.Parse(val, IC);
-                else if (key.StartsWith("sample.") && x.Length == d) t.smp[c].Add(x);
-                else if (key.StartsWith("gmm.") && x.Length == 1 + 2 * d) {
-                    t.gmm[c].w.Add(x[0]); t.gmm[c].m.Add(new double[d]); t.gmm[c].v.Add(new double[d]);
-                    Array.Copy(x, 1, t.gmm[c].m[t.gmm[c].w.Count - 1], 0, d); Array.Copy(x, 1 + d, t.gmm[c].v[t.gmm[c].w.Count - 1], 0, d);
+                else if (!sample && !model) t.set[key] = val;
+                else {
+                    double[] x = Array.ConvertAll(val.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries), q => double.Parse(q, IC));
+                    if (x.Length != (sample ? d : 1 + 2 * d)) throw new InvalidDataException("Bad line in " + path + ": " + key);
+                    if (sample) t.smp[c].Add(x);
+                    else { t.gmm[c].w.Add(x[0]); t.gmm[c].m.Add(Part(x, 1, d)); t.gmm[c].v.Add(Part(x, 1 + d, d)); }
                 }
-                else if (key.StartsWith("sample.") || key.StartsWith("gmm.")) throw new InvalidDataException("Bad line in " + path + ": " + key);
-                else t.set[key] = val;
             }
-            if (t.kind == null || (expectKind != null && t.kind != expectKind) || t.dims < 1
-                || t.gmm[0].w.Count == 0 || t.gmm[1].w.Count == 0)
+            if (t.kind == null || (expectKind != null && t.kind != expectKind) || t.gmm[0].w.Count == 0 || t.gmm[1].w.Count == 0)
                 throw new InvalidDataException("Not a usable " + (expectKind ?? "training") + " file: " + path);
             t.gmm[0].Prepare(); t.gmm[1].Prepare(); t.Prepare();
             return t;
@@ -276,13 +259,13 @@ namespace XTAutoScanManagedLib {
         /// <summary>Result of the last operation; always this same list, refilled in place.</summary>
         public ArrayList regions = new ArrayList();
 
+        /// <summary>A found region: outline, member pixels, filled area, probability; parent set for a hole.</summary>
         class Cand { public ArrayList pts; public int[] pix; public int area; public double prob; public Cand parent; }
-
         static readonly int[] DX = { 1, 1, 0, -1, -1, -1, 0, 1 }, DY = { 0, 1, 1, 1, 0, -1, -1, -1 };
         int W, H;
         int[] rgb; float[] gray;                          // current image
         List<Cand> pixCands = new List<Cand>(), texCands; // last pixel result, last texture result
-        readonly Dictionary<ManagedRegion, Cand> known = new Dictionary<ManagedRegion, Cand>();
+        readonly Dictionary<ManagedRegion, Cand> known = new Dictionary<ManagedRegion, Cand>(); // regions handed out since the last pixel step
 
         // The caller's lists may still change on the UI thread: work on a snapshot.
         static object[] Items(ArrayList l) { return l == null ? new object[0] : l.ToArray(); }
@@ -303,15 +286,13 @@ namespace XTAutoScanManagedLib {
                             var f = new double[Dims(mode)]; Feat(y * W + x, mode, f); t.smp[c].Add(f);
                         }
             if (!t.Fit()) return false;
-            t.Save(setting.TrainingFile);
-            return ApplyPixel(t, setting);
+            t.Save(setting.TrainingFile); return ApplyPixel(t, setting);
         }
 
         public bool DoPixelClassification(ManagedPixelSetting setting) {
             if (setting == null || string.IsNullOrEmpty(setting.TrainingFile) || !File.Exists(setting.TrainingFile)) return false;
             Trained t = Trained.Load(setting.TrainingFile, "pixel");
-            if (!LoadImage(setting.ImageFile)) return false;
-            return ApplyPixel(t, setting);
+            return LoadImage(setting.ImageFile) && ApplyPixel(t, setting);
         }
 
         bool ApplyPixel(Trained t, ManagedPixelSetting s) {
@@ -321,7 +302,6 @@ namespace XTAutoScanManagedLib {
             for (int i = 0; i < n; i++) { bool roi; Feat(i, mode, f); post[i] = (float)t.Posterior(f, out roi); mask[i] = roi; }
             if (mode == 4) mask = Morph(Morph(mask, false), true); // "Pixel Cell": opening splits touching cells
             pixCands = FindRegions(mask, post, t.Int("iMinROISize"), s.lMaxROISize, s.lMaxROICount, s.bGetHoles, mode == 3);
-            texCands = null; known.Clear();
             Emit(pixCands);
             return true;
         }
@@ -341,6 +321,7 @@ namespace XTAutoScanManagedLib {
             f[3] = s1 / cnt; f[4] = Math.Sqrt(Math.Max(0, s2 / cnt - f[3] * f[3]));
         }
 
+        /// <summary>Makes the file the current image (ARGB pixels and gray); earlier results are dropped.</summary>
         bool LoadImage(string path) {
             if (string.IsNullOrEmpty(path) || !File.Exists(path)) return false;
             using (var bmp = new Bitmap(path)) {
@@ -352,23 +333,22 @@ namespace XTAutoScanManagedLib {
             }
             gray = new float[W * H];
             for (int i = 0; i < gray.Length; i++) gray[i] = 0.299f * ((rgb[i] >> 16) & 255) + 0.587f * ((rgb[i] >> 8) & 255) + 0.114f * (rgb[i] & 255);
+            pixCands = new List<Cand>(); texCands = null; known.Clear(); regions.Clear(); // results belong to the old image
             return true;
         }
 
         /// <summary>3x3 erosion (dilate false) or dilation (dilate true).</summary>
         bool[] Morph(bool[] m, bool dilate) {
             var o = new bool[m.Length];
-            for (int y = 0; y < H; y++)
-                for (int x = 0; x < W; x++) {
-                    bool r = !dilate;
-                    for (int dy = -1; dy <= 1; dy++)
-                        for (int dx = -1; dx <= 1; dx++) {
-                            int xx = x + dx, yy = y + dy;
-                            bool v = xx >= 0 && yy >= 0 && xx < W && yy < H && m[yy * W + xx];
-                            if (dilate) r |= v; else r &= v;
-                        }
-                    o[y * W + x] = r;
-                }
+            for (int i = 0; i < m.Length; i++) {
+                int x = i % W, y = i / W; bool r = !dilate;
+                for (int dy = -1; dy <= 1; dy++)
+                    for (int dx = -1; dx <= 1; dx++) {
+                        bool v = x + dx >= 0 && y + dy >= 0 && x + dx < W && y + dy < H && m[i + dy * W + dx];
+                        r = dilate ? r | v : r & v;
+                    }
+                o[i] = r;
+            }
             return o;
         }
 
@@ -377,8 +357,7 @@ namespace XTAutoScanManagedLib {
             var res = new List<int> { start }; mark[start] = stamp;
             for (int h = 0; h < res.Count; h++) {
                 int p = res[h], x = p % W, y = p / W;
-                for (int d = 0; d < 8; d++) {
-                    if (!eight && (d & 1) == 1) continue;
+                for (int d = 0; d < 8; d += eight ? 1 : 2) {
                     int xx = x + DX[d], yy = y + DY[d], q = yy * W + xx;
                     if (xx < 0 || yy < 0 || xx >= W || yy >= H || mark[q] == stamp || !ok(q)) continue;
                     mark[q] = stamp; res.Add(q);
@@ -427,15 +406,13 @@ namespace XTAutoScanManagedLib {
             }
             var res = new List<Cand>(); var hmark = new int[n];
             foreach (int ci in order) {
-                Cand outer = MakeCand(comps[ci], post, false);
-                outer.area = filled[ci];
+                Cand outer = MakeCand(comps[ci], post, false); outer.area = filled[ci];
                 if (hull) outer.pts = Hull(outer.pts);
                 res.Add(outer);
                 if (!holes) continue;
                 foreach (int p in holePix[ci]) {
                     if (hmark[p] == 1 || owner[p] != ci) continue;
-                    int own = ci;
-                    List<int> hc = Flood(p, q => owner[q] == own, false, hmark, 1);
+                    int own = ci; List<int> hc = Flood(p, q => owner[q] == own, false, hmark, 1);
                     if (hc.Count < Math.Max(1, minSize)) continue;
                     Cand h = MakeCand(hc, post, true); h.parent = outer; res.Add(h);
                 }
@@ -481,26 +458,20 @@ namespace XTAutoScanManagedLib {
                 int start = h.Count;
                 for (int k = 0; k < p.Count; k++) {
                     XTPoint c = pass == 0 ? p[k] : p[p.Count - 1 - k];
-                    while (h.Count >= start + 2) {
-                        XTPoint a = h[h.Count - 2], b = h[h.Count - 1];
-                        if ((long)(b.x - a.x) * (c.y - a.y) - (long)(b.y - a.y) * (c.x - a.x) > 0) break;
-                        h.RemoveAt(h.Count - 1);
-                    }
+                    while (h.Count >= start + 2 && Cross(h[h.Count - 2], h[h.Count - 1], c) <= 0) h.RemoveAt(h.Count - 1);
                     h.Add(c);
                 }
                 h.RemoveAt(h.Count - 1);
             }
-            var res = new ArrayList(h); res.Add(h[0]);
-            return res;
+            var res = new ArrayList(h); res.Add(h[0]); return res;
         }
+        static long Cross(XTPoint a, XTPoint b, XTPoint c) { return (long)(b.x - a.x) * (c.y - a.y) - (long)(b.y - a.y) * (c.x - a.x); }
 
         void Emit(List<Cand> list) {
             regions.Clear();
             foreach (Cand c in list) {
-                var mr = new ManagedRegion();
-                mr.points = new ArrayList(c.pts); mr.CalcBoundaries();
-                mr.dProbability = c.prob; mr.Size = c.area;
-                mr.InteriorFlag = c.parent != null; mr.RegionBelongTo = c.parent != null ? 1 : 0;
+                var mr = new ManagedRegion { points = new ArrayList(c.pts), dProbability = c.prob, Size = c.area, InteriorFlag = c.parent != null };
+                mr.CalcBoundaries(); mr.RegionBelongTo = c.parent != null ? 1 : 0; // holes: no laser spots
                 mr.RegionNum = mr.ObjID = regions.Count + 1;
                 known[mr] = c; regions.Add(mr);
             }
@@ -534,8 +505,7 @@ namespace XTAutoScanManagedLib {
                     }
                 }
             if (!t.Fit()) return false;
-            t.Save(setting.TrainingFile);
-            ApplyTexture(t);
+            t.Save(setting.TrainingFile); ApplyTexture(t);
             return true;
         }
 
@@ -566,8 +536,7 @@ namespace XTAutoScanManagedLib {
             var lab = new int[n]; var outer = new List<Cand>();
             foreach (Cand c in pixCands)
                 if (c.parent == null) { outer.Add(c); foreach (int p in c.pix) lab[p] = outer.Count; }
-            var tot = new int[outer.Count]; var yes = new int[outer.Count]; var ps = new double[outer.Count];
-            bool roi;
+            var tot = new int[outer.Count]; var yes = new int[outer.Count]; var ps = new double[outer.Count]; bool roi;
             for (int y = 0; y + S <= H; y += S)
                 for (int x = 0; x + S <= W; x += S) {
                     int k = lab[(y + S / 2) * W + x + S / 2] - 1;
@@ -593,8 +562,7 @@ namespace XTAutoScanManagedLib {
             for (int c = 0; c < 2; c++)
                 foreach (ManagedRegion r in objs[c]) { Cand k = CandOf(r); if (k.pix.Length > 0) t.smp[c].Add(ObjFeat(k)); }
             if (!t.Fit()) return false;
-            t.Save(setting.TrainingFile);
-            ApplyObject(t);
+            t.Save(setting.TrainingFile); ApplyObject(t);
             return true;
         }
 
@@ -605,15 +573,12 @@ namespace XTAutoScanManagedLib {
         }
 
         void ApplyObject(Trained t) {
-            KeepWhere(texCands ?? pixCands, t.Int("iMinROISize"), c => {
-                bool roi; c.prob = t.Posterior(ObjFeat(c), out roi); return roi;
-            }, false);
+            KeepWhere(texCands ?? pixCands, t.Int("iMinROISize"), c => { bool roi; c.prob = t.Posterior(ObjFeat(c), out roi); return roi; }, false);
         }
 
         /// <summary>The candidate behind a region this object returned, else the polygon rasterised.</summary>
         Cand CandOf(ManagedRegion r) {
-            Cand c;
-            if (known.TryGetValue(r, out c)) return c;
+            Cand c; if (known.TryGetValue(r, out c)) return c;
             var pix = new List<int>();
             if (r.points.Count > 0) {
                 r.CalcBoundaries();
@@ -650,8 +615,7 @@ namespace XTAutoScanManagedLib {
                     for (int c = 0; c < 2; c++) all.smp[c].AddRange(t.smp[c]);
                 }
                 if (!all.Fit()) return false;
-                all.Save(dest);
-                return true;
+                all.Save(dest); return true;
             }
             catch (Exception) { return false; }
         }

@@ -977,6 +977,14 @@ namespace ObserveTools
 		// update parameters from the Options dialog
 		public void CloseOptionsProc(bool bUpdate) 
 		{
+			// The 1.5x state can change in the dialog, so the checkbox and zoom label are resynced
+			// from the hardware, in every mode.
+			if (checkBox15Xmag.Checked != api.hardware.LensMagnifier)
+			{
+				checkBox15Xmag.Checked = api.hardware.LensMagnifier;
+				labelZoom.Text = ((int) (api.hardware.GetCurrentObjMagnification() * magnificationFactor)).ToString();
+				labelZoom.Refresh();			
+			}
 			if (checkBoxPC.Checked || checkBoxDIC.Checked)
 				return;
 
@@ -997,15 +1005,6 @@ namespace ObserveTools
 			} else
 			{
 				SetBrightfieldOn();
-			}
-
-			// The 1.5x state can change in the dialog, so the checkbox and zoom label are resynced
-			// from the hardware.
-			if (checkBox15Xmag.Checked != api.hardware.LensMagnifier)
-			{
-				checkBox15Xmag.Checked = api.hardware.LensMagnifier;
-				labelZoom.Text = ((int) (api.hardware.GetCurrentObjMagnification() * magnificationFactor)).ToString();
-				labelZoom.Refresh();			
 			}
 		}
 		public void SetFocus(float focusValue)
@@ -1078,7 +1077,7 @@ namespace ObserveTools
 			// The new limits are not kept. Only the increment mode and delta are updated.
 			api.GetBrightnessRange(ref bmin, ref bmax, ref binc, ref linearIncrements, ref brightnessDelta);
 			// The brightness multiplier compensates for the light difference between objectives.
-			api.SetBrightness(api.hardware.BrightnessMultiplier * currentBrightnessValue);
+			SetBrightness(api.hardware.BrightnessMultiplier * currentBrightnessValue);
 			api.hardware.GetCurrentFocusPosition(ref currentFocusValue);
 			UpdateFocus(currentFocusValue);
 			string lensName = "";
@@ -1126,6 +1125,8 @@ namespace ObserveTools
 			if (api.AFTracking && api.hardware.GetExeAutofocus())
 			{ 
 				api.Autofocus();	
+				api.hardware.GetCurrentFocusPosition(ref currentFocusValue);
+				UpdateFocus(currentFocusValue);
 			}
 
 			string[] objFull = {"2X","4X","10X","20X","40X","60X","100X"};
@@ -1201,7 +1202,8 @@ namespace ObserveTools
 			if( GetLensPositionOnMagSlider(newLens,out mspos) )
 			{
 				magSlider1.set_CurLens(true, mspos + 1);
-				magnificationFactor = 1;
+				currentLens = newLens;
+				magSlider1_ChangeZoom(100);
 			}
 		}
 
@@ -1817,7 +1819,7 @@ namespace ObserveTools
 				api.SetGain(fluoCameraGain);
 				api.hardware.FluorShutterOpen(true, ref fluoShutterStatus);
 			}
-			api.SetBrightness(currentBrightnessValue);
+			SetBrightness(currentBrightnessValue);
 			api.NotifyParentForm(userControlClicks.conChangeBrightness, userControlTypes.controlSelf, currentBrightnessValue);
 
 			SetFluoFilterButtons(true);
@@ -1843,7 +1845,7 @@ namespace ObserveTools
 			api.StartVideo();
 			api.UpdateOverlay();
 			currentBrightnessValue = brightBrightness;
-			api.SetBrightness(currentBrightnessValue);
+			SetBrightness(currentBrightnessValue);
 			api.NotifyParentForm(userControlClicks.conChangeBrightness, userControlTypes.controlSelf, currentBrightnessValue);
 			api.hardware.SelectFluoFilter(FileManager.FluorescenceType.Unknown);
 
@@ -2018,11 +2020,13 @@ namespace ObserveTools
 				api.MoveLampDiffuser(0, false);
 
 				// Fluorescence is switched off by clearing Checked and calling the click handler
-				// directly, because setting Checked alone does not run the Click logic.
+				// directly, because setting Checked alone does not run the Click logic. The handler
+				// leaves brightfield alone while DIC is checked, so it is set here.
 				if (checkBoxFluorOn.Checked)
 				{
 					checkBoxFluorOn.Checked = false;
 					this.checkBoxFluorOn_Click(null, null);
+					SetBrightfieldOn();
 				}
 
 				RestoreIlluminationSettings(IlluminationMode.DIC, null, SaveCamera, SaveFluo);
@@ -2216,7 +2220,7 @@ namespace ObserveTools
 				api.hardware.GetBrightnessMultiplier((FileManager.brightnessID) xtim.Objective, 
 					(FileManager.brightnessID) currentLens, ref multiplier);
 				float brightnessValue = xtim.Brightness * multiplier;
-				api.SetBrightness(brightnessValue);
+				SetBrightness(brightnessValue);
 				api.NotifyParentForm(userControlClicks.conChangeBrightness, 
 					userControlTypes.controlSelf, brightnessValue);
 			}
@@ -2634,6 +2638,8 @@ namespace ObserveTools
 				return;
 			}
 			api.Autofocus();
+			api.hardware.GetCurrentFocusPosition(ref currentFocusValue);
+			UpdateFocus(currentFocusValue);
 		}
 
 		private void IncrementFocus()
@@ -3083,7 +3089,7 @@ namespace ObserveTools
 		{
 			bool useLensMagnifier = true;
 			api.hardware.LensMagnifier = (checkBox15Xmag.Checked == useLensMagnifier); 
-			api.SetBrightness(api.hardware.GetNewBrightness());
+			SetBrightness(api.hardware.GetNewBrightness());
 			string msg;
 			if (checkBox15Xmag.Checked)
 			{

@@ -90,12 +90,14 @@ namespace P3API
 		{
 			float min = 0, max = 0, inc = 0, delta = 0; bool lin = false;
 			GetBrightnessRange(ref min, ref max, ref inc, ref lin, ref delta);
-			for (int i = 0; i < 6; i++)
+			for (int i = 0; i < 8; i++)
 			{
 				float f = 0, idx = 0;
 				GetFocusBrightness(ref f, ref idx);
-				if (idx <= 0 || Math.Abs(idx - targetIndex) < 1) break;
-				hardware.Exposure = Math.Max(min, Math.Min(max, hardware.Exposure * targetIndex / idx));
+				if (Math.Abs(idx - targetIndex) < 1) break;
+				// A black frame gives no ratio: lengthen the exposure tenfold and look again.
+				float e = Math.Max(min, hardware.Exposure);
+				hardware.Exposure = Math.Max(min, Math.Min(max, idx > 0 ? e * targetIndex / idx : e * 10));
 			}
 		}
 

@@ -76,9 +76,9 @@ namespace P3API
 			float oldMag = Magnifications[CurrentObjective];
 			TurretSlot = slot + 1;
 			lensName = TurretNames[slot];
-			// Light per pixel falls with the square of the magnification.
-			float ratio = Magnifications[objective] / oldMag;
-			BrightnessMultiplier = ratio * ratio;
+			// Image brightness goes with (NA/M)^2 and NA grows about as the root of M, so the
+			// exposure scales with the magnification.
+			BrightnessMultiplier = Magnifications[objective] / oldMag;
 			return true;
 		}
 		public void SetLensPositionState(int lens, hardwareState state) { if (lens >= 0 && lens < 7) LensState[lens] = state; }
@@ -115,8 +115,7 @@ namespace P3API
 		public float GetNewBrightness() { return Exposure * (LensMagnifier ? 2.25f : 1 / 2.25f); }
 		public void GetBrightnessMultiplier(brightnessID from, brightnessID to, ref float multiplier)
 		{
-			float r = Magnifications[(int)to] / Magnifications[(int)from];
-			multiplier = r * r;
+			multiplier = Magnifications[(int)to] / Magnifications[(int)from];
 		}
 
 		public void SetLampOn(int on) { LampOn = on; }
@@ -130,9 +129,10 @@ namespace P3API
 		public bool FluorShutterOpen(bool open, ref string status) { ShutterOpen = open; status = open ? "Open" : "Closed"; return true; }
 		public void FluorGetSnapshotPosition() { }
 		public bool GetFluoTurretSetup(ref int[] config) { config = (int[])FluoTurret.Clone(); return true; }
+		/// <summary>Unknown turns to the open position, which every turret has.</summary>
 		public bool SelectFluoFilter(FluorescenceType t)
 		{
-			if (Array.IndexOf(FluoTurret, (int)t) < 0) return false;
+			if (t != FluorescenceType.Unknown && Array.IndexOf(FluoTurret, (int)t) < 0) return false;
 			FluoFilter = t;
 			return true;
 		}

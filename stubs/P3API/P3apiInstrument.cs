@@ -12,8 +12,8 @@ namespace P3API
 	{
 		public containerPosition StagePosition = containerPosition.Work;
 		public containerPosition GetCurrentStagePosition() { return StagePosition; }
-		/// <summary>Objective changes are refused while the stage is at the present position.</summary>
-		public bool ChangeLensOKAtPoint(int lens) { return StagePosition != containerPosition.Present; }
+		/// <summary>Objective changes are refused while the stage is at the present or load position.</summary>
+		public bool ChangeLensOKAtPoint(int lens) { return StagePosition != containerPosition.Present && StagePosition != containerPosition.Load; }
 
 		/// <summary>Turns the turret; onDone runs afterwards on the caller's (UI) thread.</summary>
 		public bool ChangeLens(int lens, ref string lensName, instrumentDelegate onDone)
@@ -28,16 +28,19 @@ namespace P3API
 			return true;
 		}
 
+		/// <summary>A camera with a linear brightness scale 0-64 instead of an exposure time in seconds.</summary>
+		public bool LinearBrightness;
+		/// <summary>Exposure range in seconds, stepped logarithmically by delta steps, or the linear scale.</summary>
 		public void GetBrightnessRange(ref float min, ref float max, ref float increment, ref bool linearIncrements, ref float delta)
 		{
-			min = 0.0001f; max = 2.0f; increment = 0.001f;
-			linearIncrements = false;
+			min = LinearBrightness ? 0 : 0.0001f; max = LinearBrightness ? 64 : 2.0f; increment = 0.001f;
+			linearIncrements = LinearBrightness;
 			delta = 5;
 		}
 		public void SetBrightness(float exposure) { hardware.SetCurrentBrightness(exposure); }
 		public void GetGainRange(ref int start, ref int min, ref int max, ref int gain)
 		{
-			start = 0; min = 0; max = 100; gain = hardware.Gain;
+			start = 0; min = 0; max = 1000; gain = hardware.Gain;
 		}
 		public void SetGain(int gain) { hardware.Gain = gain; }
 

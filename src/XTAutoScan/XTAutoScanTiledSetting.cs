@@ -1410,10 +1410,20 @@ namespace XTAutoScan
 			// fields instead of the controls.
 			_LCMOnlyChecked = this.rbtScanLCMOnly.Checked;
 			_UVCutChecked = this.rbtScanUVcut.Checked;
-			// Convert throws FormatException on non-numeric text. A value of 0 disables that
-			// limit.
-			MaxROICount = Convert.ToInt32(textBoxScanMaxROI.Text);
-			MaxROImicronSq = Convert.ToSingle(textBoxScanMaxROIArea.Text);
+			// A value of 0 disables that limit. Text that is not a number is refused here with
+			// the running flag cleared, as for the analysis file below.
+			try
+			{
+				MaxROICount = Convert.ToInt32(textBoxScanMaxROI.Text);
+				MaxROImicronSq = Convert.ToSingle(textBoxScanMaxROIArea.Text);
+			}
+			catch(Exception)
+			{
+				MessageBox.Show(this, "Please enter a number for the maximum ROI count and area.", 
+					"Invalid Detection Parameter", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				SetProcessRunning(false);
+				return false;
+			}
 			XAFAreaScale = XAF.AreaScale;
 
 			this.tabControl1.SelectedTab = tabPageTiledImage;
@@ -1725,7 +1735,8 @@ namespace XTAutoScan
 		}
 		/// <summary>
 		/// Common exit for the scan. It restarts the heartbeat, optionally clears Escape and saves
-		/// the XML, and always clears both running flags so the UI unlocks.
+		/// the XML, and always clears both running flags so the UI unlocks. Only the end of the tile
+		/// loop marks the scan completed, so an aborted or failed scan is saved as not completed.
 		/// </summary>
 		private bool AutoScanCleanUp(bool ret, bool startHB, bool clearESC, bool serlXML, 
 			System.Windows.Forms.Cursor cur)
@@ -1745,7 +1756,7 @@ namespace XTAutoScan
 			}
 			if(serlXML)
 			{
-				this.TiledAutoScan.Completed = (int)Completed.Yes;
+				this.TiledAutoScan.Completed = (int)Completed.No;
 				SerializeAutoScanXMLFile();
 			}
 			SetProcessRunning(false);
@@ -2378,8 +2389,10 @@ namespace XTAutoScan
 
 		private void buttonRegionsHarvest_Click(object sender, System.EventArgs e)
 		{
-			// The XML is saved before checking the selection, so a harvest works from current tile
-			// data.
+			// The checked count of the tile on screen is recorded (it is otherwise recorded only
+			// when leaving the tile), and the XML is saved before checking the selection, so a
+			// harvest works from current tile data.
+			TiledAutoScan.SetTileSelectedRegions(CurrentCol, CurrentRow, checkedListBoxRegions.CheckedItems.Count);
 			SerializeAutoScanXMLFile();
 			int numSelected = CountSelectedRegions();
 			if(numSelected == 0)
@@ -2756,6 +2769,8 @@ namespace XTAutoScan
 			}
 
 			int SelRegions = CountSelectedRegions();
+			// An earlier abort (or Escape pressed while idle) does not stop this harvest.
+			this.UserEscaped = false;
 
 			// Time the capture process.
 			TestTimer timer = new TestTimer();
@@ -2781,6 +2796,7 @@ namespace XTAutoScan
 					if(api.DidUserAbortOperation() || this.UserEscaped == true)
 					{
 						DisplayTimeLeft("Aborted.");
+						api.ClearEscapeKey();
 						bSuccess = false;
 						break;
 					}

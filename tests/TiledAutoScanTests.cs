@@ -325,8 +325,10 @@ namespace XT.Tests
 				Assert.Null(ex);
 				Assert.False(w.Form.ProcessRunning);
 				Assert.Contains(w.Boxes, b => b.Contains("number"));
+				Assert.True(w.Api.AutoScanOpened);
 				w.Form.Close();
 				Assert.True(w.Form.IsDisposed);
+				Assert.False(w.Api.AutoScanOpened);
 			}
 		}
 	}

@@ -1,6 +1,7 @@
 // Example host: a short main window that plays the main instrument program's part. It hands
 // the plug-ins the stand-in P3api, shows the Inspect panel and a ruler, runs login and logoff,
-// shows the status bar, forwards the mouse wheel, and acts on the panel's notifications.
+// shows the status bar, forwards the mouse wheel, and acts on the panel's notifications
+// (snapshot saving, the movie recorder, the Static Image window's drawing tools).
 using System;
 using System.Drawing;
 using System.IO;
@@ -17,11 +18,13 @@ namespace XTHost
 		public readonly UserControlObserveTools1 Panel;
 		public readonly RulerControl Ruler;
 		public readonly StatusBar StatusBar = new StatusBar();
+		public readonly MovieRecorder Recorder;
 		private DateTime lastWheel = DateTime.MinValue;
 
 		public MainForm(string dataFolder)
 		{
 			api = new P3api(dataFolder);
+			Recorder = new MovieRecorder(api.GrabFrame);
 			api.ParentNotified += OnParentNotified;
 			api.StatusChanged += (text, log) => StatusBar.Text = text ?? "";
 			api.KeyGivenToMainform += key => { if (key == Keys.Escape) Activate(); };
@@ -40,7 +43,7 @@ namespace XTHost
 			Controls.Add(Ruler);
 			Controls.Add(StatusBar);
 			Load += (s, e) => Panel.UserLogin();
-			FormClosing += (s, e) => Panel.UserLogoff();
+			FormClosing += (s, e) => { Panel.UserLogoff(); if (Recorder.Running) Recorder.Stop(); };
 		}
 
 		/// <summary>How the plug-ins reach the main program.</summary>
@@ -63,6 +66,21 @@ namespace XTHost
 					using (Bitmap frame = api.SaveImage(0, 0))
 						api.image.SaveImageToFile((string)value, frame, api.GetImagePropValues());
 					break;
+				case userControlClicks.conTakeMovie:	// each notice toggles the recorder
+					string error;
+					if (Recorder.Running) Recorder.Stop();
+					else if (!Recorder.Start((string)value, out error)) api.UpdateStatusBarLog("Movie: " + error);
+					api.AviRunning = Recorder.Running;
+					break;
+				// The Static Image window's tool choices become the shared drawing tool.
+				case userControlClicks.PANTOOL: api.SetDrawingTool(drawingTool.PANTOOL); break;
+				case userControlClicks.FREEHANDTOOL: api.SetDrawingTool(drawingTool.FREEHAND); break;
+				case userControlClicks.CIRCLETOOL: api.SetDrawingTool(drawingTool.CIRCLE); break;
+				case userControlClicks.CAPTURELINETOOL: api.SetDrawingTool(drawingTool.CUTARROW); break;
+				case userControlClicks.CAPTURESPOTTOOL: api.SetDrawingTool(drawingTool.LASERSPOT); break;
+				case userControlClicks.SELECTIONTOOL: api.SetDrawingTool(drawingTool.SELECTIONTOOL); break;
+				case userControlClicks.ERASETOOL: api.SetDrawingTool(drawingTool.ERASER); break;
+				case userControlClicks.RULERTOOL: api.SetDrawingTool(drawingTool.RULER); break;
 			}
 		}
 

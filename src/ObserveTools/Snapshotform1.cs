@@ -176,6 +176,7 @@ namespace ObserveTools
 						// copy for Ctrl+V.
 						api.DeleteItemsInGroup(-1, -1);	// delete all items from all groups
 						api.UpdateOverview();
+						UpdateStaticOverlay();
 						break;
 					// Ctrl pressed alone sets the flag used for additive selection; it is cleared
 					// by KeyUp, focus loss or a right click.
@@ -350,6 +351,8 @@ namespace ObserveTools
 					// size to the new dimensions of the image.
 					int h = this.imageOriginal.Height;
 					int w = this.imageOriginal.Width;
+					imageW = w;
+					imageH = h;
 
 					// Resize the picture box to shrink the picture
 					pictureBox1.Image = imageOriginal;
@@ -368,9 +371,8 @@ namespace ObserveTools
 					// Do the drawscale here then save the image if applicable
 					if (api.GetDrawScale())
 					{
-						// The scale bar is drawn into the displayed bitmap, which is
-						// imageOriginal, so it becomes part of the base image used by every later
-						// overlay redraw.
+						// The scale bar is drawn into imageOriginal, so it stays part of the base
+						// image used by every later overlay redraw; the display gets a copy below.
 						Graphics gDrawScale = Graphics.FromImage(pictureBox1.Image);
 						dig.DrawScale1(gDrawScale, Color.Red);
 						gDrawScale.Dispose();
@@ -380,6 +382,8 @@ namespace ObserveTools
 							api.image.SaveImageToFile(pictureFilename + "_",pictureBox1.Image, ipv);
 						}
 					}
+					// The display is a copy, so items drawn over it leave the base image clean.
+					pictureBox1.Image = new Bitmap(imageOriginal);
 					pictureBox1.Refresh();
 
 					freehandCursor = LoadCursorFromFile("pen.cur");
@@ -1557,6 +1561,9 @@ namespace ObserveTools
 				case drawingTool.LASERSPOT:
 					uccToSend = userControlClicks.CAPTURESPOTTOOL;
 					break;
+				case drawingTool.RULER:
+					uccToSend = userControlClicks.RULERTOOL;
+					break;
 				default:
 					uccToSend = userControlClicks.PANTOOL;
 					break;
@@ -1567,7 +1574,7 @@ namespace ObserveTools
 
 		/// <summary>
 		/// Restores a w by w square of the unannotated image centered on (x, y). A square reaching
-		/// past the image edge makes Clone throw.
+		/// past the image edge is cut to the image, as Clone refuses (or corrupts) an area outside it.
 		/// </summary>
 		private void EraseSquare(Graphics g, int x, int y, int w)
 		{
@@ -1575,8 +1582,10 @@ namespace ObserveTools
 			int xo = x-(int)(.5*w);
 			int yo = y-(int)(.5*w);
 			Rectangle rect = new Rectangle(xo, yo, w, w);   // This defines the region you want to take
+			rect.Intersect(new Rectangle(0, 0, imageOriginal.Width, imageOriginal.Height));
+			if (rect.Width <= 0 || rect.Height <= 0) return;
 			Image imageSquare = ((Bitmap)imageOriginal).Clone(rect, PixelFormat);  // This will take a square out of the bitmap
-			g.DrawImage(imageSquare, xo, yo, w, w);
+			g.DrawImage(imageSquare, rect.X, rect.Y, rect.Width, rect.Height);
 			imageSquare.Dispose();
 		}
 	}

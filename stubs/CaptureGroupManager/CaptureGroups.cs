@@ -94,7 +94,7 @@ namespace CaptureGroupManager
 			{
 				if (!di.Selected) continue;
 				bool first = true;
-				ArrayList outline = new ArrayList(di.Primitive.Points);
+				ArrayList outline = di.Primitive.Outline();
 				if (outline.Count > 2 && di.Primitive.Type != drawingPrimitiveTypes.LINE) outline.Add(outline[0]);
 				foreach (PointF p in outline)
 				{
@@ -145,7 +145,7 @@ namespace CaptureGroupManager
 			foreach (DrawingItem di in Groups[group])
 			{
 				if (!di.Selected || di.LCMOnlyItem) continue;
-				ArrayList o = new ArrayList(di.Primitive.Points);
+				ArrayList o = di.Primitive.Outline();
 				if (o.Count < 2) continue;
 				o.Add(o[0]);
 				float along = 0;

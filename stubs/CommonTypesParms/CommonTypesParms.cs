@@ -9,7 +9,7 @@ namespace CommonTypesParms
 	{
 		conChangeBrightness, conMoveStageEx, conObjectiveChanged, conScaleObjective, conSnapImage,
 		conSwitchFluoLight, conTakeMovie, conTrackScale,
-		CIRCLETOOL, ERASETOOL, FREEHANDTOOL, PANTOOL, SELECTIONTOOL, CAPTURELINETOOL, CAPTURESPOTTOOL
+		CIRCLETOOL, ERASETOOL, FREEHANDTOOL, PANTOOL, SELECTIONTOOL, CAPTURELINETOOL, CAPTURESPOTTOOL, RULERTOOL
 	}
 	public enum userControlTypes { controlSelf, controlObserveTools, PICTURECONTROL }
 	public enum drawingTool { NO_TOOL, PANTOOL, FREEHAND, CUTARROW, CIRCLE, ERASER, SELECTIONTOOL, MOVE, RULER, LASERSPOT }
@@ -19,7 +19,7 @@ namespace CommonTypesParms
 		DELETE_ALL_SPOT_FROM_OBJECT, CHANGE_LASER_ON, DELETE_SPOT_FROM_OBJECT
 	}
 	/// <summary>The files spell the polygon three ways; all name the same primitive.</summary>
-	public enum drawingPrimitiveTypes { LINE = 0, POLYGON = 1, Polygon = 1, dwgpPolygon = 1, CIRCLE = 2, SPOT = 3 }
+	public enum drawingPrimitiveTypes { LINE = 0, POLYGON = 1, Polygon = 1, dwgpPolygon = 1, CIRCLE = 2, SPOT = 3, FREEHAND = 4 }
 	public enum materialType { LCM, Glass, PEN, OPAQUENOCELL }
 	public enum drawingItemStatus { NORMAL, SELECTED, HIGHLIGHTED }
 	public enum callbackAction

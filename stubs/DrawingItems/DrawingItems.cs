@@ -102,6 +102,29 @@ namespace DrawingItems
 			}
 			return best;
 		}
+		/// <summary>The outline as points: a circle as a 36-gon, other types their points.</summary>
+		public ArrayList Outline()
+		{
+			if (Type != drawingPrimitiveTypes.CIRCLE) return new ArrayList(Points);
+			ArrayList o = new ArrayList();
+			PointF c = (PointF)Points[0];
+			for (int i = 0; i < 36; i++) o.Add(new PointF(c.X + Radius * (float)Math.Cos(i * Math.PI / 18), c.Y + Radius * (float)Math.Sin(i * Math.PI / 18)));
+			return o;
+		}
+		/// <summary>Replaces the outline points and recomputes the bounds.</summary>
+		public void SetPoints(ArrayList pts)
+		{
+			Points = new ArrayList();
+			for (int i = 0; i < pts.Count; i++)
+				if (i > 0) AddPoint((PointF)pts[i]);
+				else { Points.Add(pts[0]); StartBoundary = EndBoundary = (PointF)pts[0]; }
+		}
+		public DrawingPrimitive Copy()
+		{
+			DrawingPrimitive c = (DrawingPrimitive)MemberwiseClone();
+			c.Points = new ArrayList(Points);
+			return c;
+		}
 		public void Move(float dx, float dy)
 		{
 			for (int i = 0; i < Points.Count; i++) { PointF p = (PointF)Points[i]; Points[i] = new PointF(p.X + dx, p.Y + dy); }
@@ -152,6 +175,14 @@ namespace DrawingItems
 		{
 			CaptureArea = 0;
 			foreach (DrawingPrimitive s in LaserSpots) { s.CalcCutArea(); CaptureArea += s.Area; }
+		}
+		public DrawingItem Copy()
+		{
+			DrawingItem c = (DrawingItem)MemberwiseClone();
+			c.Primitive = Primitive.Copy();
+			c.LaserSpots = new ArrayList();
+			foreach (DrawingPrimitive s in LaserSpots) c.LaserSpots.Add(s.Copy());
+			return c;
 		}
 		public void Move(float dx, float dy)
 		{

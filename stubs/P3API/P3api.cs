@@ -83,13 +83,13 @@ namespace P3API
 				case msgID.ObservetoolsGetFocusRangeFail: return "Could not read the focus range for objective {0}.";
 				case msgID.ObservetoolsIsMosaicON: return "The objective cannot be changed at this stage position.";
 				case msgID.ObservetoolsLensPosFail: return "Unexpected turret position {0}.";
-				case msgID.ObservetoolsMosaicMovieInProgErr: return "{0}: not possible while a movie is being recorded.";
+				case msgID.ObservetoolsMosaicMovieInProgErr: return "{0}: not possible while a tiled image is in progress.";
 				case msgID.ObservetoolsMoveStageFail: return "The stage move failed.";
 				case msgID.ObservetoolsMovieOpenFail: return "The movie recorder could not be started.";
 				case msgID.ObservetoolsObjDetecFail: return "The current objective could not be detected.";
 				case msgID.ObservetoolsObjMoveFail: return "Could not move to objective {0} ({1}).";
 				case msgID.ObservetoolsStartTiledImage: return "Tiled image armed: click on the overview to start.";
-				case msgID.ObservetoolsTiledImageError: return "{0}: not possible while a tiled image is in progress.";
+				case msgID.ObservetoolsTiledImageError: return "{0}: not possible while a movie is being recorded.";
 			}
 			return id.ToString();
 		}

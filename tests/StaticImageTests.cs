@@ -90,8 +90,11 @@ namespace XT.Tests
 			// libgdiplus reads no header tags: the host's values are set where Load puts them.
 			Snap.Header(form, header);
 			Snap.Set(form, "imageName", header.name); Snap.Set(form, "imageNotes", "Slide 1"); Snap.Set(form, "imageObj", header.objective);
-			form.Show();
-			Host.Pump();
+			File.WriteAllText("ruler.cur", "");	// one cursor file in the working directory
+			try { form.Show(); Host.Pump(); }
+			finally { File.Delete("ruler.cur"); }
+			Assert.NotEqual(0L, Host.Field<long>(form, "rulerCursor"));
+			Assert.Equal(0L, Host.Field<long>(form, "spotCursor"));
 
 			var original = (Bitmap)Host.Field<Image>(form, "imageOriginal");
 			Assert.NotSame(original, Snap.Shown(form));

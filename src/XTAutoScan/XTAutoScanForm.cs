@@ -594,7 +594,7 @@ namespace XTAutoScan
         {
             if (!this.XTValidImage)
             {
-                string s = "This is not a valid Drasazo XT image. You will not be able to harvest";
+                string s = "This is not a valid Drasazo XT image. You will not be able to harvest ";
                 s += "the regions found by auto-scan or copy them to the active capture group.";
                 MessageBox.Show(this, s, "Open AutoScanXT Image", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return false;
@@ -830,6 +830,7 @@ namespace XTAutoScan
             catch (Exception ex)
             {
                 this.api.UpdateStatusBarLog("AutoScanXT Harvest Error: " + ex.Message);
+                success = false; // a step that throws is a failed harvest
             }
             // The cut/capture mode is reset even after an exception so the instrument is not left
             // in dashed mode.
@@ -1767,6 +1768,13 @@ namespace XTAutoScan
         //PoseClassifier-DoClassification
         public bool DoObjectProcessing(CommonTypesParms.actionDelegate aDelegate)
         {
+            // The count check is made before the regions are cleared, so a refused learn keeps the
+            // regions the objects are picked from.
+            if (!this.VerifyUserInput(this.ObjectsROI.Count, this.ObjectsBCK.Count))
+            {
+                aDelegate(CommonTypesParms.callbackAction.mmDrasazoAutoScanObjectLearn, -1F, -1F);
+                return false;
+            }
             this.ClearManagedRegions();
 
             this.XASLcmOnly = this.XAS.LCMOnlyChecked;

@@ -1360,6 +1360,7 @@ namespace XTAutoScan
             this.textBoxSubImageProbability.Text = "50";
             this.textBoxSubImageProbability.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
             this.toolTip1.SetToolTip(this.textBoxSubImageProbability, "Probability threshold for ROI detection [range 0-99].");
+            this.textBoxSubImageProbability.TextChanged += new System.EventHandler(this.textBoxSubImageProbability_TextChanged);
             // 
             // labelSubImage34
             // 
@@ -1678,6 +1679,7 @@ namespace XTAutoScan
             this.textBoxObjectProbability.Text = "50";
             this.textBoxObjectProbability.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
             this.toolTip1.SetToolTip(this.textBoxObjectProbability, "Probability threshold for ROI detection [range 0-99].");
+            this.textBoxObjectProbability.TextChanged += new System.EventHandler(this.textBoxObjectProbability_TextChanged);
             // 
             // textBoxObjectMode
             // 

@@ -32,7 +32,6 @@ namespace XT.Tests
 				if (pre != null) Directory.CreateDirectory(Train);
 				foreach (string n in pre ?? new string[0]) File.WriteAllText(Path.Combine(Train, n), "");
 				Img = Path.Combine(Api.files.DataFolder, draw == null ? "frame.jpg" : "drawn.png");
-				Api.hardware.Exposure = 0.02f; // the host's login leaves it at 0, a black frame
 				ImagePropValues v = Api.GetImagePropValues();
 				using (Bitmap f = Api.SaveImage(0, 0))
 				{

@@ -36,14 +36,7 @@ namespace XT.Tests
 			Call(Host.Field<Control>(host.Panel, name), "OnClick", EventArgs.Empty);
 			Host.Pump();
 		}
-		/// <summary>The host on a fresh data folder, whose panel has no saved exposure (0 gives a
-		/// black frame), set to the camera's default exposure as the user would.</summary>
-		public static MainForm Start()
-		{
-			MainForm host = Host.Start();
-			host.Panel.SetBrightness(0.02f);
-			return host;
-		}
+		public static MainForm Start() { return Host.Start(); }
 		public static Snapshotform1 Window() { return Application.OpenForms.OfType<Snapshotform1>().LastOrDefault(f => f.Visible); }
 		/// <summary>Takes a snapshot from the panel and returns the Static Image window it opened.</summary>
 		public static Snapshotform1 Take(MainForm host) { Click(host, "buttonSnapshot"); return Window(); }

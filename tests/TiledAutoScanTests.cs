@@ -89,7 +89,6 @@ namespace XT.Tests
 				string folder = Path.Combine(Api.files.StudyFolder, "TrainingFiles"), img = Path.Combine(folder, "frame.png");
 				Directory.CreateDirectory(folder);
 				Api.hardware.StageX = 16600; Api.hardware.StageY = 10200;
-				Api.hardware.Exposure = 0.02f;   // the panel's login leaves it at 0 here (a dark frame)
 				var roi = new ArrayList(); var bck = new ArrayList();
 				using (Bitmap frame = Api.SaveImage(0, 0))
 				{

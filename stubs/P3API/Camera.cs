@@ -16,12 +16,14 @@ namespace P3API
 		/// <summary>Stage rectangle (microns) that slide.png covers, and its microns per pixel.</summary>
 		public const float SlideImageX0 = 10000, SlideImageY0 = 5000, SlideImageMicronsPerPixel = 10;
 		private Bitmap slideImage;
+		private float[] stageCoefficients;
 
 		/// <summary>Microns per camera pixel for the current objective (StageSpecification.xml).</summary>
 		public float CameraScale()
 		{
-			float[] c = StageCoefficients();
-			return c[hardware.CurrentObjective] / (hardware.LensMagnifier ? 1.5f : 1f);
+			if (stageCoefficients == null)
+				stageCoefficients = StageCoefficients();
+			return stageCoefficients[hardware.CurrentObjective] / (hardware.LensMagnifier ? 1.5f : 1f);
 		}
 		private float[] StageCoefficients()
 		{

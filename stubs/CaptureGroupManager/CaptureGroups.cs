@@ -48,12 +48,19 @@ namespace CaptureGroupManager
 		/// <summary>Index, within its item, of the laser spot under the point; -1 when none.</summary>
 		public int FindLaserSpotIndexNearPoint(int group, PointF p)
 		{
+			DrawingItem item;
+			return FindLaserSpotNearPoint(group, p, out item);
+		}
+		/// <summary>As FindLaserSpotIndexNearPoint, also giving the item that holds the spot.</summary>
+		public int FindLaserSpotNearPoint(int group, PointF p, out DrawingItem item)
+		{
 			foreach (DrawingItem di in Groups[group])
 				for (int i = 0; i < di.LaserSpots.Count; i++)
 				{
 					DrawingPrimitive s = (DrawingPrimitive)di.LaserSpots[i];
-					if (DrawingPrimitive.Distance(s.CenterPoint, p) <= Math.Max(s.Radius, NearDistance)) return i;
+					if (DrawingPrimitive.Distance(s.CenterPoint, p) <= Math.Max(s.Radius, NearDistance)) { item = di; return i; }
 				}
+			item = null;
 			return -1;
 		}
 

@@ -250,18 +250,15 @@ namespace DrawingItemGraphics
 					break;
 				case contextOperation.DELETE_SPOT_FROM_OBJECT:
 					for (int k = 0; k < CaptureGroups.UserGroups; k++)
-						for (int i = Groups.NumberItems(k) - 1; i >= 0; i--)
-						{
-							DrawingItem di = Groups.GetDrawingItem(k, i);
-							foreach (DrawingPrimitive s in di.LaserSpots)
-								if (DrawingPrimitive.Distance(s.CenterPoint, p) <= Math.Max(s.Radius, Groups.NearDistance))
-								{
-									di.LaserSpots.Remove(s);
-									di.CalcCaptureArea();
-									if (di.Primitive.Type == drawingPrimitiveTypes.SPOT && di.LaserSpots.Count == 0) Groups.Groups[k].RemoveAt(i);
-									return;
-								}
-						}
+					{
+						DrawingItem di;
+						int i = Groups.FindLaserSpotNearPoint(k, p, out di);
+						if (i < 0) continue;
+						di.LaserSpots.RemoveAt(i);
+						di.CalcCaptureArea();
+						if (di.Primitive.Type == drawingPrimitiveTypes.SPOT && di.LaserSpots.Count == 0) Groups.Groups[k].Remove(di);
+						return;
+					}
 					break;
 			}
 		}

@@ -43,14 +43,14 @@ namespace XT.Tests
 				// libgdiplus does not read the header tags back: set what GetImageInfo reads from them.
 				if (header) { Set(F, "ImageScale", v.scale); Set(F, "ImageX", v.stagex); Set(F, "ImageY", v.stagey); Set(F, "XTValidImage", true); F.AreaScale = v.scale * v.scale; }
 			}
-			public void Dispose() { if (!F.IsDisposed) F.Close(); H.Close(); }
+			public void Dispose() { Host.WaitForThreads(F, "processThread"); if (!F.IsDisposed) F.Close(); H.Close(); }
 			public static void Set(object o, string n, object v) { o.GetType().GetField(n, Any).SetValue(o, v); }
 			public static object Call(object o, string m, params object[] a) { return o.GetType().GetMethod(m, Any).Invoke(o, a); }
 			public T C<T>(string n) { return Host.Field<T>(S, n); }
 			/// <summary>Clicks a button of the sheet, answering its message boxes.</summary>
 			public List<string> Btn(string n, DialogResult answer = DialogResult.OK)
 			{
-				return Host.AnswerMessageBoxes(() => Call(S, n + "_Click", null, EventArgs.Empty), answer);
+				return Host.AnswerMessageBoxes(() => { Call(S, n + "_Click", null, EventArgs.Empty); Host.WaitForThreads(F, "processThread"); }, answer);
 			}
 			public List<string> Mouse(int x, int y, MouseButtons b = MouseButtons.Left)
 			{

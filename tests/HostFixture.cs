@@ -25,6 +25,18 @@ namespace XT.Tests
 		{
 			for (int i = 0; i < 5; i++) Application.DoEvents();
 		}
+		/// <summary>Pumps messages until the form's worker threads (the named Thread fields) have
+		/// ended: they go on drawing and listing after clearing the running flag.</summary>
+		public static void WaitForThreads(object form, params string[] threadFields)
+		{
+			var sw = System.Diagnostics.Stopwatch.StartNew();
+			foreach (string name in threadFields)
+			{
+				var t = Field<System.Threading.Thread>(form, name);
+				while (t != null && t.IsAlive && sw.Elapsed.TotalSeconds < 120) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
+			}
+			Pump();
+		}
 		/// <summary>Runs act while closing every message box it shows with the given answer;
 		/// returns the texts of those message boxes.</summary>
 		public static List<string> AnswerMessageBoxes(Action act, DialogResult answer = DialogResult.OK)

@@ -80,7 +80,7 @@ namespace XT.Tests
 			{
 				var sw = Stopwatch.StartNew();
 				do { Application.DoEvents(); Thread.Sleep(20); } while (Form.ProcessRunning && sw.Elapsed.TotalSeconds < 120);
-				Host.Pump();
+				Host.WaitForThreads(Form, Threads);
 				Assert.False(Form.ProcessRunning);
 			}
 			/// <summary>Trains cells.pxp on a camera frame, drags a 2x2-tile area and picks the file.</summary>
@@ -125,8 +125,10 @@ namespace XT.Tests
 				foreach (DrawingItems.DrawingItem di in Api.captureGroup.Groups[Api.captureGroup.AutoScanCaptureGroupIndex]) if (di.Captured) n++;
 				return n;
 			}
+			static readonly string[] Threads = { "ProcessThread", "HarvestThread", "AutoscanThread" };
 			public void Dispose()
 			{
+				Host.WaitForThreads(Form, Threads);
 				timer.Stop();
 				Form.Close();
 				Host0.Close();

@@ -26,7 +26,12 @@ namespace XTHost
 			api = new P3api(dataFolder);
 			Recorder = new MovieRecorder(api.GrabFrame);
 			api.ParentNotified += OnParentNotified;
-			api.StatusChanged += (text, log) => StatusBar.Text = text ?? "";
+			// The plug-ins also report from their worker threads; the bar is set on its own thread.
+			api.StatusChanged += (text, log) =>
+			{
+				if (!StatusBar.InvokeRequired) StatusBar.Text = text ?? "";
+				else if (StatusBar.IsHandleCreated) StatusBar.BeginInvoke(new Action(() => StatusBar.Text = text ?? ""));
+			};
 			api.KeyGivenToMainform += key => { if (key == Keys.Escape) Activate(); };
 			Text = "XT host";
 			ClientSize = new Size(560, 420);

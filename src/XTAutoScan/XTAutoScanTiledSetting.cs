@@ -2506,13 +2506,26 @@ namespace XTAutoScan
 			this.oManaged.regions.Clear();
 			ClearRegionsList();
 		}
+		// ClearRegionsList, FillRegionsList (for Multi-threading)
+		private delegate void ClearRegionsListCallback();
+		private delegate void FillRegionsListCallback(string[] RegionInfo, bool setCheckedState);
 		public void ClearRegionsList()
 		{
+			if(this.checkedListBoxRegions.InvokeRequired)
+			{
+				this.Invoke(new ClearRegionsListCallback(ClearRegionsList));
+				return;
+			}
 			// Called by form whne creating new tile selctions
 			checkedListBoxRegions.Items.Clear();
 		}
 		public void FillRegionsList(string[] RegionInfo, bool setCheckedState)
 		{
+			if(this.checkedListBoxRegions.InvokeRequired)
+			{
+				this.Invoke(new FillRegionsListCallback(FillRegionsList), new object[] {RegionInfo, setCheckedState});
+				return;
+			}
 			// Called by form whne creating new tile selctions
 			checkedListBoxRegions.Items.Clear();
 			if(RegionInfo == null)

@@ -47,6 +47,7 @@ namespace XTHost
 			Controls.Add(Panel);
 			Controls.Add(Ruler);
 			Controls.Add(StatusBar);
+			api.AutoBrightnessDone += Panel.SetBrightness;
 			Load += (s, e) => Panel.UserLogin();
 			FormClosing += (s, e) => { Panel.UserLogoff(); if (Recorder.Running) Recorder.Stop(); };
 		}
@@ -71,6 +72,7 @@ namespace XTHost
 					using (Bitmap frame = api.SaveImage(0, 0))
 						api.image.SaveImageToFile((string)value, frame, api.GetImagePropValues());
 					break;
+				case userControlClicks.conScaleObjective: Panel.UpdateControl(); break;	// the new zoom
 				case userControlClicks.conTakeMovie:	// each notice toggles the recorder
 					string error;
 					if (Recorder.Running) Recorder.Stop();

@@ -52,10 +52,10 @@ namespace XT.Tests
 		/// <summary>A user's click on a check box or radio button.</summary>
 		static void Click(UserControlObserveTools1 p, string control) { Call(F<Control>(p, control), "OnClick", E); Host.Pump(); }
 		static List<string> Answer(Action act) { return Host.AnswerMessageBoxes(act); }
-		static MagSlider Slider(UserControlObserveTools1 p) { return F<MagSlider>(p, "magSlider1"); }
+		internal static MagSlider Slider(UserControlObserveTools1 p) { return F<MagSlider>(p, "magSlider1"); }
 		static float StopY(MagSlider s, float stop) { return s.Height - 15 - (stop - 1) * (s.Height - 30f) / (s.StopCount - 1); }
 		/// <summary>A click on a slider stop (1-based); the lens change completes on the UI thread.</summary>
-		static void Slide(MagSlider s, int stop)
+		internal static void Slide(MagSlider s, int stop)
 		{
 			Call(s, "OnMouseDown", Mouse(MouseButtons.Left, StopY(s, stop)));
 			Call(s, "OnMouseUp", Mouse(MouseButtons.Left, StopY(s, stop)));
@@ -259,6 +259,7 @@ namespace XT.Tests
 				p.SetAutoBrightnessToDefault();   // 120 in InstrumentSettings.xml
 				Call(p, "buttonBrightMiddle_Click", null, E);
 				Assert.InRange(Index(api), 118, 122);
+				Assert.Equal(api.hardware.Exposure, p.brightBrightness);   // the panel learns the exposure reached
 				p.SetBrightness(0.005f);
 				p.SaveAutoBrightnessIndex();
 				float target = Index(api);
@@ -422,6 +423,8 @@ namespace XT.Tests
 				Press(d, "OK");
 				Assert.True(api.hardware.LensMagnifier && F<CheckBox>(p, "checkBox15Xmag").Checked);
 				Assert.Equal("3", Text(p, "labelZoom"));
+				Assert.Equal(0.0225f, api.hardware.Exposure, 5);   // compensated as the panel's 1.5x box does
+				Assert.Equal(api.hardware.Exposure, p.brightBrightness);
 
 				Call(p, "buttonFocusTop_MouseUp", null, Right);
 				d = Options();
@@ -441,6 +444,14 @@ namespace XT.Tests
 				F<CheckBox>(Options(), "magnifier").Checked = false;
 				Press(Options(), "OK");
 				Assert.False(F<CheckBox>(p, "checkBox15Xmag").Checked);
+				float pc = api.hardware.Exposure;   // Cancel in phase contrast takes the preview back
+				string shown = Text(p, "labelBrightnessValue");
+				F<Button>(p, "button1").PerformClick();
+				F<NumericUpDown>(Options(), "brightExposure").Value = 0.5m;
+				Press(Options(), "Cancel");
+				Assert.Equal(new object[] { pc, shown }, new object[] { api.hardware.Exposure, Text(p, "labelBrightnessValue") });
+				Answer(() => Click(p, "checkBoxPC"));
+				Assert.Equal(pc, F<XTIlluminationModeSettings>(p, "PhaseContrastSettings").Brightness);
 			});
 		}
 
@@ -474,6 +485,7 @@ namespace XT.Tests
 				p.SetBrightness(0.03f);
 				Answer(() => { Click(p, "checkBoxPC"); p.SetBrightness(0.06f); Click(p, "checkBoxPC"); });
 				p.UserLogoff();
+				p.SetBrightness(0.5f);
 				p.fluoLampOn = true; p.fluoLampIntensity = 1; p.fluoTimedExposure = false;
 				p.brightBrightness = 0; p.brightLampIntensity = 1; p.brightCameraGain = 0;
 				api.SetVideoProperties(new camVCDprops());
@@ -481,6 +493,7 @@ namespace XT.Tests
 				Assert.Equal(new object[] { false, 33, true, 0.03f, 44, 222 },
 					new object[] { p.fluoLampOn, p.fluoLampIntensity, p.fluoTimedExposure, p.brightBrightness, p.brightLampIntensity, p.brightCameraGain });
 				Assert.Equal(new object[] { 44, 222, 0.03f }, new object[] { api.hardware.LampPower, api.hardware.Gain, api.hardware.Exposure });
+				Assert.Equal("0.030s", Text(p, "labelBrightnessValue"));
 				var cam = new camVCDprops();
 				api.GetVideoProperties(ref cam);
 				Assert.Equal(77, cam.Hue);

@@ -68,8 +68,11 @@ namespace XT.Tests
 				Assert.Equal(640, Host.Field<int>(first, "imageW"));
 				Assert.Equal(1, api.StaticImagesOpen);
 				Assert.False(api.snapShooting);
+				Snap.Call(host.Panel, "magSlider1_ChangeZoom", 150);   // the slider's zoom reaches the open window
+				Assert.Equal(960, Snap.Shown(first).Width);
 
 				api.hardware.StageX += 1500;
+				InspectPanelTests.Slide(InspectPanelTests.Slider(host.Panel), 3);   // 10x, exposure compensated by the panel
 				var second = Snap.Take(host);
 				string path2 = api.files.ImageFilePath + "Image0002.jpg";
 				Assert.Equal("Static Image of " + path2, second.Text);
@@ -78,6 +81,10 @@ namespace XT.Tests
 					int differ = 0;
 					for (int x = 0; x < 640; x += 8) for (int y = 0; y < 480; y += 8) if (Math.Abs(a.GetPixel(x, y).GetBrightness() - b.GetPixel(x, y).GetBrightness()) > 0.1) differ++;
 					Assert.True(differ > 200, "two stage positions give two pictures: " + differ);
+					Func<Bitmap, double> mean = bm => { double s = 0; for (int x = 0; x < 640; x += 8) for (int y = 0; y < 480; y += 8) s += bm.GetPixel(x, y).GetBrightness(); return s / 4800; };
+					Func<Bitmap, int> white = bm => { int n = 0; for (int x = 0; x < 640; x += 8) for (int y = 0; y < 480; y += 8) if (bm.GetPixel(x, y).GetBrightness() > 0.98) n++; return n; };
+					Assert.InRange(mean(b) / mean(a), 0.8, 1.25);
+					Assert.True(white(a) < 240 && white(b) < 240, "not saturated");
 				}
 				second.Close();
 				first.Close();

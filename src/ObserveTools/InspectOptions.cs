@@ -10,7 +10,8 @@ namespace ObserveTools
 	/// illumination pages edit the panel's fields for that mode and the others the instrument's
 	/// 1.5x magnifier and autofocus tracking; all of these are written on OK. The exposure goes
 	/// live through the panel's SetBrightness, which holds it as a temporary value until
-	/// CloseOptionsProc. Closing the window any other way counts as Cancel.
+	/// CloseOptionsProc; Cancel puts back the exposure the dialog opened with. Closing the window
+	/// any other way counts as Cancel.
 	/// </summary>
 	public class InspectOptions : System.Windows.Forms.Form
 	{
@@ -19,12 +20,14 @@ namespace ObserveTools
 		private readonly TabControl tabControl = new TabControl();
 		private readonly CheckBox fluoLampOn, fluoTimed, brightLampOn, afTracking, magnifier;
 		private readonly NumericUpDown fluoLamp, fluoGain, fluoSnapGain, fluoIntensity, fluoExposure, brightLamp, brightGain, brightExposure;
-		private bool update = false;
+		private bool update = false, magnifierChanged = false;
+		private readonly float exposure;
 
 		public InspectOptions(P3api api, UserControlObserveTools1 owner, inspectOptionPages page)
 		{
 			this.api = api;
 			this.owner = owner;
+			exposure = owner.fluorOn ? owner.fluoBrightness : owner.brightBrightness;
 			Text = "Inspect Options";
 			FormBorderStyle = FormBorderStyle.FixedDialog;
 			MaximizeBox = MinimizeBox = ShowInTaskbar = false;
@@ -85,14 +88,23 @@ namespace ObserveTools
 			owner.brightLampIntensity = (int)brightLamp.Value;
 			owner.brightCameraGain = (int)brightGain.Value;
 			api.AFTracking = afTracking.Checked;
+			magnifierChanged = api.hardware.LensMagnifier != magnifier.Checked;
 			api.hardware.LensMagnifier = magnifier.Checked;
 		}
 
 		protected override void OnFormClosed(FormClosedEventArgs e)
 		{
 			base.OnFormClosed(e);
+			// Put back while the dialog still counts as open, so only the discarded temporary value
+			// changes; in phase contrast and DIC, where CloseOptionsProc restores nothing, this
+			// undoes the preview.
+			if (!update)
+				owner.SetBrightness(exposure);
 			owner.OptionsOpened = false;
 			owner.CloseOptionsProc(update);
+			// The same exposure compensation as the panel's 1.5x box.
+			if (magnifierChanged)
+				owner.SetBrightness(api.hardware.GetNewBrightness());
 		}
 
 		private TabPage Page(inspectOptionPages id, string text)

@@ -888,7 +888,7 @@ namespace ObserveTools
 			api.SetGain(brightCameraGain);
 
 			currentBrightnessValue = brightBrightness;
-			api.SetBrightness(currentBrightnessValue);
+			SetBrightness(currentBrightnessValue);
 			return bRetValue;
 		}
 
@@ -2534,6 +2534,7 @@ namespace ObserveTools
 				sForm = new Snapshotform1(api, 1, filename, parentForm);
 				sForm.Text = "Static Image of " + filename;   
 				sForm.Show();	
+				staticImage = sForm;
 				sForm.SetDesktopLocation(x, y);
 			}
 			catch (Exception e)

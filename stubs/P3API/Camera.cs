@@ -1,6 +1,7 @@
 // Stand-in for the instrument's camera and the main program's image service (api.image):
 // the camera frame is the field of view of the slide image in the data folder at the stage
-// position and the current objective's scale, brightened by the exposure.
+// position and the current objective's scale, brightened by the exposure and dimmed by the
+// magnification as the turret and magnifier stand-ins assume (the 2x objective as reference).
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -44,7 +45,8 @@ namespace P3API
 			RectangleF src = new RectangleF((x0 - SlideImageX0) / SlideImageMicronsPerPixel, (y0 - SlideImageY0) / SlideImageMicronsPerPixel,
 				CameraWidth * scale / SlideImageMicronsPerPixel, CameraHeight * scale / SlideImageMicronsPerPixel);
 			Bitmap frame = new Bitmap(CameraWidth, CameraHeight, PixelFormat.Format24bppRgb);
-			float gain = Math.Min(4f, hardware.Exposure / 0.02f * (1 + hardware.Gain / 100f));
+			float light = HardwareMgr.Magnifications[0] / HardwareMgr.Magnifications[hardware.CurrentObjective] / (hardware.LensMagnifier ? 2.25f : 1f);
+			float gain = Math.Min(4f, hardware.Exposure / 0.02f * (1 + hardware.Gain / 100f) * light);
 			using (Graphics g = Graphics.FromImage(frame))
 			using (ImageAttributes ia = new ImageAttributes())
 			{
@@ -87,6 +89,8 @@ namespace P3API
 				brightnessIndex = (float)sum / n;
 			}
 		}
+		/// <summary>The main program hands the exposure auto-brightness reached to the panel.</summary>
+		public event Action<float> AutoBrightnessDone;
 		/// <summary>Sets the exposure so that the frame's brightness index meets the target.</summary>
 		public void AutoBrightness(float targetIndex, int mode)
 		{
@@ -101,6 +105,7 @@ namespace P3API
 				float e = Math.Max(min, hardware.Exposure);
 				hardware.Exposure = Math.Max(min, Math.Min(max, idx > 0 ? e * targetIndex / idx : e * 10));
 			}
+			if (AutoBrightnessDone != null) AutoBrightnessDone(hardware.Exposure);
 		}
 
 		/// <summary>True while the host's movie recorder runs.</summary>

@@ -57,6 +57,7 @@ namespace P3API
 
 		public void NotifyParentForm(userControlClicks click, userControlTypes source, object value)
 		{
+			if (click == userControlClicks.conScaleObjective) ZoomFactor = (float)value;
 			if (ParentNotified != null) ParentNotified(click, source, value);
 		}
 

@@ -69,9 +69,11 @@ namespace P3API
 		{
 			x = 0; y = 0; width = CameraWidth; height = CameraHeight;
 		}
+		/// <summary>The digital zoom the panel last reported with conScaleObjective.</summary>
+		public float ZoomFactor = 1;
 		public void GetZoomFactor(ref float width, ref float height, ref float x, ref float y, ref float dt)
 		{
-			width = 1; height = 1; x = 0; y = 0; dt = 0;
+			width = ZoomFactor; height = ZoomFactor; x = 0; y = 0; dt = 0;
 		}
 		public const int CameraWidth = 640, CameraHeight = 480;
 

@@ -189,6 +189,7 @@ namespace XT.Tests
 				Assert.False(F<CheckBox>(w.Form, "checkBoxScanDoObject").Enabled);
 				texture.Checked = false;
 				F<TextBox>(w.Form, "textBoxScanMaxROI").Text = "5";
+				F<TextBox>(w.Form, "textBoxScanMaxROIArea").Text = "40000";     // um2, held on the window's first scan
 
 				w.Scan();
 				Assert.Empty(w.Boxes);
@@ -212,6 +213,7 @@ namespace XT.Tests
 					next += t.RegionCount;
 				}
 				Assert.Equal(next, w.Form.ALLRegionsFound.Count);
+				foreach (ManagedRegion r in w.Form.ALLRegionsFound) Assert.InRange(r.Size, 1, 40000);
 				Assert.Equal(next, w.Api.captureGroup.Groups[w.Api.captureGroup.AutoScanCaptureGroupIndex].Count);
 				// The last tile (1, 0) is on screen with its regions listed; the stage is at its centre.
 				TileRecord last = saved.Tiles.Find(x => x.Col == 1 && x.Row == 0);
@@ -263,7 +265,12 @@ namespace XT.Tests
 				Assert.Equal(selected, copied.Count);
 				RectangleF area = new RectangleF(w.Record.StartX, w.Record.StartY, 2 * w.Record.TileWidth, 2 * w.Record.TileHeight);
 				foreach (DrawingItems.DrawingItem di in copied)
-					foreach (PointF q in di.Primitive.Points) Assert.True(area.Contains(q));
+					foreach (PointF q in di.Primitive.Points)
+					{
+						Assert.True(area.Contains(q));      // and within the item's own corners, whatever its tile
+						Assert.InRange(q.X, di.Primitive.StartBoundary.X, di.Primitive.EndBoundary.X);
+						Assert.InRange(q.Y, di.Primitive.StartBoundary.Y, di.Primitive.EndBoundary.Y);
+					}
 
 				// Harvest cuts and captures the checked regions of every tile, the one on screen too.
 				Click(w.Form, "buttonRegionsHarvest_Click");
@@ -312,6 +319,10 @@ namespace XT.Tests
 				w.WaitIdle();
 				Assert.Equal("Completed.", F<Label>(w.Form, "labelTiledTime").Text);
 				Assert.Equal(w.List.Items.Count, w.Captured());
+				// A click on a tile that was never scanned leaves the stage where it is.
+				float[] stage = { w.Api.hardware.StageX, w.Api.hardware.StageY };
+				Call(w.Form, "pictureBoxTiledImage_MouseDown", null, At(110, 10));
+				Assert.Equal(stage, new[] { w.Api.hardware.StageX, w.Api.hardware.StageY });
 			}
 		}
 

@@ -1424,7 +1424,6 @@ namespace XTAutoScan
 				SetProcessRunning(false);
 				return false;
 			}
-			XAFAreaScale = XAF.AreaScale;
 
 			this.tabControl1.SelectedTab = tabPageTiledImage;
 			XAF.Visible = true;
@@ -1493,6 +1492,7 @@ namespace XTAutoScan
 			api.image.ImageFileExtension = imageFileExtensions.BMP;
 
 			ImagePropValues iVal = api.GetImagePropValues();
+			XAFAreaScale = iVal.scale * iVal.scale;
 			#region Tiled AutoScanXT image acquisition
 			// Create the tiled image
 			SetTiledImageDimensions(cols, rows);
@@ -2169,6 +2169,7 @@ namespace XTAutoScan
 				
 				// Clear registered items
 				checkedListBoxRegions.Items.Clear();
+				moveStageToTile = false;
 			}
 			
 			if(moveStageToTile)
@@ -3036,8 +3037,12 @@ namespace XTAutoScan
 			{
 				int ItemNo = selItems[j];
 				ManagedRegion mreg = (ManagedRegion)this.AllTilesRegions[ItemNo];
-				PointF pt = this.PixelPointToMicrons(mreg.topPoint);
-				PointF pt1 = this.PixelPointToMicrons(mreg.endPoint);
+				// The corners bound the micron outline, made with the region's own tile.
+				RectangleF box = new RectangleF((PointF)mreg.uvpoints[0], SizeF.Empty);
+				foreach(PointF up in mreg.uvpoints)
+					box = RectangleF.Union(box, new RectangleF(up, SizeF.Empty));
+				PointF pt = box.Location;
+				PointF pt1 = new PointF(box.Right, box.Bottom);
 				ArrayList pts = new ArrayList();
 				ArrayList refpts = new ArrayList((System.Collections.ICollection)mreg.uvpoints);
 

@@ -1500,7 +1500,6 @@ namespace ObserveTools
 			catch (Exception e)
 			{
 				api.WriteToLog("Exception: " + e.Message);
-				throw e;
 			}
 		}
 		/// <summary>

@@ -117,6 +117,12 @@ namespace XT.Tests
 			form.Close();
 			Assert.Equal(0, api.StaticImagesOpen);
 			Assert.Null(Host.Field<Delegate>(api, "UpdateSnapOverlay"));
+
+			// A picture without the scan pattern tag opens with its annotations too.
+			api.snapShooting = false;
+			form = new Snapshotform1(api, 1, path, host);
+			Assert.Empty(Host.AnswerMessageBoxes(() => form.Show()));
+			Assert.NotNull(Host.Field<Image>(form, "imageOriginal"));
 		}
 
 		[Fact]

@@ -330,9 +330,9 @@ namespace ObserveTools
 						g.DrawString(imageNotes, annotationFont, annotationBrush, x, y);
 						y += annotationFont.Height;
 						// The scan pattern text is drawn only from its tenth character on; a value
-						// of nine characters or fewer draws an empty line. A missing pattern
-						// property leaves imageObj null and this line throws.
-						g.DrawString(imageObj.Length > 9 ? imageObj.Substring(9) : "", annotationFont, annotationBrush, x, y);
+						// of nine characters or fewer, or a missing pattern property, draws an
+						// empty line.
+						g.DrawString(imageObj != null && imageObj.Length > 9 ? imageObj.Substring(9) : "", annotationFont, annotationBrush, x, y);
 						g.Dispose();
 
 						// Save the annotated image if it is not being saved

@@ -1,5 +1,8 @@
 using System;
+using System.Drawing;
 using System.IO;
+using System.Threading;
+using System.Windows.Forms;
 using P3Controls;
 using XTHost;
 using Xunit;
@@ -32,6 +35,27 @@ namespace XT.Tests
 				}
 				finally { host.Close(); }
 			}
+		}
+
+		[Fact]
+		public void RulerTicksEachMicronAndLabelsEachTenAndStopsWithoutAScale()
+		{
+			var ruler = new ObserveTools.RulerControl();	// 216 x 40 at 5 px per micron
+			var bmp = new Bitmap(216, 40);
+			Func<int, bool> paint = pixelsPerMicron =>
+			{
+				ruler.PixelsPerMicron = pixelsPerMicron;
+				var t = new Thread(() => { using (var g = Graphics.FromImage(bmp)) Snap.Call(ruler, "RulerControl_Paint", ruler, new PaintEventArgs(g, new Rectangle(0, 0, 216, 40))); });
+				t.IsBackground = true;
+				t.Start();
+				return t.Join(5000);
+			};
+			Assert.True(paint(5));
+			Func<int, int, bool> black = (x, y) => bmp.GetPixel(x, y).ToArgb() == Color.Black.ToArgb();
+			Assert.True(black(50, 15), "a long tick at 10 um");
+			Assert.False(black(55, 15), "a short one at 11 um");
+			Assert.True(black(55, 5));
+			Assert.True(paint(0), "no scale: the paint ends");
 		}
 
 		[Fact]

@@ -74,14 +74,15 @@ namespace ObserveTools
 
 		private void RulerControl_Paint(object sender, PaintEventArgs e)
 		{
+			// Without a positive scale no tick can be placed, and the loops below would not end.
+			if (PixelsPerMicron <= 0)
+				return;
 			Graphics g = e.Graphics;
             Pen p = new Pen(Color.Black);
             p.Color = Color.Black;
 			p.Width =3;
 			g.DrawRectangle ( p, 0, 0, Width, Height);
 			int i;
-			// A PixelsPerMicron of zero or below stops this loop from ever reaching Width, so the
-			// paint handler never returns.
 			for (i = 0; i< Width; i+=PixelsPerMicron)
 			{
 				g.DrawLine( p, i, 0, i, 10);
@@ -111,7 +112,10 @@ namespace ObserveTools
 				g.DrawString( (count*microns).ToString(), f, b, i-5, 25);
 				count ++;
 			}
-
+			p.Dispose();
+			ph.Dispose();
+			f.Dispose();
+			b.Dispose();
 
 		}
 	}

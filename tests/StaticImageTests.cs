@@ -93,8 +93,8 @@ namespace XT.Tests
 			File.WriteAllText("ruler.cur", "");	// one cursor file in the working directory
 			try { form.Show(); Host.Pump(); }
 			finally { File.Delete("ruler.cur"); }
-			Assert.NotEqual(0L, Host.Field<long>(form, "rulerCursor"));
-			Assert.Equal(0L, Host.Field<long>(form, "spotCursor"));
+			Assert.NotEqual(IntPtr.Zero, Host.Field<IntPtr>(form, "rulerCursor"));
+			Assert.Equal(IntPtr.Zero, Host.Field<IntPtr>(form, "spotCursor"));
 
 			var original = (Bitmap)Host.Field<Image>(form, "imageOriginal");
 			Assert.NotSame(original, Snap.Shown(form));

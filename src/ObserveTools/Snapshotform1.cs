@@ -20,16 +20,16 @@ namespace ObserveTools
 	public class Snapshotform1 : System.Windows.Forms.Form
 	{
 		[DllImport("user32.dll")]
-		public static extern long SetCursor(long hCursor);
+		public static extern IntPtr SetCursor(IntPtr hCursor);
 		[DllImport("user32.dll")]
-		public static extern int LoadCursorFromFile(string filename);
-		private long rulerCursor;
-		private long spotCursor;
-		private long capturelineCursor;
-		private long circleCursor;
-		private long freehandCursor;
-		private long circleLcmCursor;
-		private long freehandLcmCursor;
+		public static extern IntPtr LoadCursorFromFile(string filename);
+		private IntPtr rulerCursor;
+		private IntPtr spotCursor;
+		private IntPtr capturelineCursor;
+		private IntPtr circleCursor;
+		private IntPtr freehandCursor;
+		private IntPtr circleLcmCursor;
+		private IntPtr freehandLcmCursor;
 
 		private const int WM_KEYDOWN = 0x0100;
 		private const int WM_SYSKEYDOWN = 0x0104;

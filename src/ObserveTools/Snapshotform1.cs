@@ -267,7 +267,8 @@ namespace ObserveTools
 					}
 					else if (File.Exists(pictureFilename))
 					{
-						imageOriginal = new Bitmap(pictureFilename);
+						// Read through memory, so the picture file stays free for the annotated copy.
+						imageOriginal = new Bitmap(new MemoryStream(File.ReadAllBytes(pictureFilename)));
 					}
 					else
 						return;

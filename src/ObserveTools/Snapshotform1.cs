@@ -770,8 +770,11 @@ namespace ObserveTools
 					Image displayImage = new Bitmap(pictureFilename);
 					Image thumbImage = displayImage.GetThumbnailImage(imageWidth, imageHeight, null, new System.IntPtr());
 
-					// Resize the picture box to shrink the picture
+					// Resize the picture box to shrink the picture; the picture it replaces is freed.
+					Image previousImage = pictureBox1.Image;
 					pictureBox1.Image = thumbImage;
+					if (previousImage != null)
+						previousImage.Dispose();
 					displayImage.Dispose();
 					pictureBox1.Refresh();
 				}
@@ -903,6 +906,7 @@ namespace ObserveTools
 						break;
 					}
 				}
+				g1.Dispose();
 				
 				if (exit)
 					return;
@@ -945,7 +949,11 @@ namespace ObserveTools
 				}
 			}
 			// While the hardware thread runs, clicks only select or open menus; nothing is drawn.
-			if( api != null && api.hardware.ThreadRunning() ) return;
+			if( api != null && api.hardware.ThreadRunning() )
+			{
+				g1.Dispose();
+				return;
+			}
 
 			dig.ProcessMouseDown(g1, e.X, e.Y, (int)e.Button, _drawTool, 1f, imageW, imageH);
 
@@ -978,6 +986,7 @@ namespace ObserveTools
 				Graphics g2 = pictureBox1.CreateGraphics(); // Graphics for window
 				SolidBrush brush = new SolidBrush(Color.White);   
 				g2.FillEllipse(brush,e.X-lobound,e.Y-lobound,lobound+upbound,lobound+upbound);
+				brush.Dispose();
 				g2.Dispose();
 			}
 			g1.Dispose();
@@ -1024,6 +1033,7 @@ namespace ObserveTools
 					Pen p = new Pen(c);
 					
 					g2.DrawLine(p,lastPoint.X,lastPoint.Y, e.X, e.Y);
+					p.Dispose();
 					g2.Dispose();
 				}
 				#endregion			
@@ -1046,6 +1056,7 @@ namespace ObserveTools
 				Graphics g2 = pictureBox1.CreateGraphics(); // Graphics for window
 				SolidBrush brush = new SolidBrush(Color.White);   
 				g2.FillEllipse(brush,e.X-lobound,e.Y-lobound,lobound+upbound,lobound+upbound);
+				brush.Dispose();
 				g2.Dispose();
 
 				// draw the line in the image 
@@ -1080,6 +1091,7 @@ namespace ObserveTools
 					else
 						xdiam = (xdiam > 0 ? 1 : -1) * Math.Abs(ydiam);
 					g2.DrawEllipse(circlePen, startPoint.X, startPoint.Y, xdiam, ydiam);
+					circlePen.Dispose();
 				}
 				else
 				{
@@ -1095,6 +1107,7 @@ namespace ObserveTools
 					int xdim = Math.Abs(e.X-startPoint.X);
 					int ydim = Math.Abs(e.Y-startPoint.Y);
 					g2.DrawRectangle(selectpen,xpos,ypos,xdim,ydim);
+					selectpen.Dispose();
 				}
 				
 				g2.Dispose();
@@ -1531,6 +1544,7 @@ namespace ObserveTools
 					g.DrawLine(p, lastmpoint.X + xo
 						, lastmpoint.Y+yo, mpoint.X+xo, mpoint.Y+yo);
 			}
+			p.Dispose();
 		}
 
 		// Only allowable tools are here

@@ -1409,12 +1409,14 @@ namespace ObserveTools
 			if (api != null)
 			{
 				// currentLens is updated before the move completes, so ChangeLensDone and the
-				// depth-of-field lookups already see the new lens.
+				// depth-of-field lookups already see the new lens; a failed move puts the old one back.
+				int oldLens = currentLens;
 				currentLens = newLens;
 				this.Cursor = Cursors.WaitCursor;
 				timerTurret.Start();
 				if (!api.ChangeLens(newLens, ref lensName, idlg))
 				{
+					currentLens = oldLens;
 					string msg = api.GetMessage(msgID.ObservetoolsObjMoveFail);
 					MessageBox.Show(String.Format(msg, lensName, newLens));
 					this.Cursor = Cursors.Default;

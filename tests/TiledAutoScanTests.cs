@@ -190,8 +190,11 @@ namespace XT.Tests
 				texture.Checked = false;
 				F<TextBox>(w.Form, "textBoxScanMaxROI").Text = "5";
 				F<TextBox>(w.Form, "textBoxScanMaxROIArea").Text = "40000";     // um2, held on the window's first scan
+				int ui = Thread.CurrentThread.ManagedThreadId; bool offUi = false;
+				F<PictureBox>(w.Form, "pictureBoxTiledImage").Invalidated += (s, e) => offUi |= Thread.CurrentThread.ManagedThreadId != ui;
 
 				w.Scan();
+				Assert.False(offUi);            // the tile preview is replaced on the window's own thread
 				Assert.Empty(w.Boxes);
 				Assert.Equal(new[] { "4", "0", "Completed." }, new[] { F<Label>(w.Form, "labelTiledTotal").Text, F<Label>(w.Form, "labelTiledLeft").Text, F<Label>(w.Form, "labelTiledTime").Text });
 				TiledAutoScanSerializer saved;

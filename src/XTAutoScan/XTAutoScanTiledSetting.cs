@@ -1501,12 +1501,15 @@ namespace XTAutoScan
 			int cols2 = TileCols * TileW + 1;
 			int rows2 = TileRows * TileH + 1;
 			// The previous preview bitmap is disposed before it is replaced, to release its GDI
-			// handle.
-			if(pictureBoxTiledImage.Image != null)
-				pictureBoxTiledImage.Image.Dispose();
-			pictureBoxTiledImage.Width = cols2 + 5;
-			pictureBoxTiledImage.Height = rows2 + 5;
-			pictureBoxTiledImage.Image = new Bitmap(cols2, rows2);
+			// handle. This runs on the scan thread, so the picture box is changed through Invoke.
+			this.Invoke((MethodInvoker)delegate
+			{
+				if(pictureBoxTiledImage.Image != null)
+					pictureBoxTiledImage.Image.Dispose();
+				pictureBoxTiledImage.Width = cols2 + 5;
+				pictureBoxTiledImage.Height = rows2 + 5;
+				pictureBoxTiledImage.Image = new Bitmap(cols2, rows2);
+			});
 
 			float posx, posy;
 			int curRow = 0, prevRow = -1, prevCol = -1;

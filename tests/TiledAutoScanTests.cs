@@ -225,6 +225,15 @@ namespace XT.Tests
 				Assert.True(w.Xaf.Visible);
 				Assert.Equal(new[] { last.CenterX, last.CenterY }, new[] { w.Api.hardware.StageX, w.Api.hardware.StageY });
 				Assert.True(w.Api.hardware.HeartBeat);
+				// A tile file gone, then one that cannot be read: what is shown can still be drawn on.
+				Size tile = w.Xaf.GetTileImage().Size;
+				Call(w.Form, "OpenImageFile", w.Folder + "gone.bmp");
+				w.Xaf.ClearAllOverlays();
+				Assert.Equal(tile, w.Xaf.GetTileImage().Size);
+				File.WriteAllText(w.Folder + "bad.bmp", "");
+				Call(w.Form, "OpenImageFile", w.Folder + "bad.bmp");
+				Image shown = w.Xaf.GetTileImage();
+				Assert.True(shown == null || shown.Width == tile.Width);
 			}
 		}
 

@@ -257,7 +257,7 @@ namespace XTAutoScan
 			string logmsg = string.Format(s, imageFilename);
 			api.UpdateStatusBarLog(logmsg, null, null, null);
 			// When the file is missing, the old image is replaced by a blank bitmap of the same
-			// size, so the previous tile is no longer shown.
+			// size, so the previous tile is no longer shown. As for a loaded file, a copy is shown.
 			if (originalImage != null) {
 				int width = originalImage.Width;
 				int height = originalImage.Height;
@@ -266,13 +266,13 @@ namespace XTAutoScan
 				}
 			if (pictureBox1.Image != null)
 				pictureBox1.Image.Dispose();
-			pictureBox1.Image = originalImage;
+			pictureBox1.Image = (originalImage != null) ? new Bitmap(originalImage) : null;
 			pictureBox1.Invalidate();
 			return false;
 			}
 		try {
 			// Both bitmaps are released before reloading so that the previous tile's images are
-			// not leaked.
+			// not leaked. A file that cannot be read then leaves no image shown.
 			if (originalImage != null)
 				originalImage.Dispose();
 			if (pictureBox1.Image != null)
@@ -290,6 +290,8 @@ namespace XTAutoScan
 		catch (Exception ex) {
 			string msg = string.Format("XTAutoScanTiledForm: Error loading image file.\r\n{0}", ex.Message);
 			api.WriteToLog(msg);
+			originalImage = null;
+			pictureBox1.Image = null;
 			return false;
 			}
         ImageFilename = imageFilename;

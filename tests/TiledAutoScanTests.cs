@@ -335,6 +335,11 @@ namespace XT.Tests
 				float[] stage = { w.Api.hardware.StageX, w.Api.hardware.StageY };
 				Call(w.Form, "pictureBoxTiledImage_MouseDown", null, At(110, 10));
 				Assert.Equal(stage, new[] { w.Api.hardware.StageX, w.Api.hardware.StageY });
+				// An analysis file gone while a scan runs is reported, and the scan still ends.
+				w.TileOpened = () => { w.TileOpened = null; File.Delete(Path.Combine(w.Api.files.StudyFolder, "TrainingFiles", "cells.pxp")); };
+				w.Scan();
+				Assert.Contains(w.Boxes, b => b.Contains("another analysis file"));
+				Assert.Equal("Completed.", F<Label>(w.Form, "labelTiledTime").Text);
 			}
 		}
 

@@ -3089,6 +3089,7 @@ namespace XTAutoScan
 			{
 				MessageBox.Show(this, "Please select another analysis file.", 
 					"Invalid Analysis File", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				SetAutoScanTileRunning(false);
 				return false;
 			}
 

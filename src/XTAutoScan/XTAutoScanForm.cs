@@ -812,19 +812,19 @@ namespace XTAutoScan
             bool success = true;
             string errorstr;
             // The order of capture and cut follows the cut-control setting; the second step runs
-            // only if the first succeeds, and its own result is not checked.
+            // only if the first succeeds, and a failure of either fails the harvest.
             bool lcmFirst =  this.api.GetCutControlLcmFirst();
             try
             {
                 if (lcmFirst) 
                 {
                     success = this.CaptureHarvestItems(out errorstr);
-                    if (success) this.CutHarvestItems(out errorstr);
+                    if (success) success = this.CutHarvestItems(out errorstr);
                 }
                 else
                 {
                     success = this.CutHarvestItems(out errorstr);
-                    if (success) this.CaptureHarvestItems(out errorstr);
+                    if (success) success = this.CaptureHarvestItems(out errorstr);
                 }
             }
             catch (Exception ex)

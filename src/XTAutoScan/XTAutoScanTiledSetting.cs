@@ -2937,7 +2937,7 @@ namespace XTAutoScan
 
 			bool lcmFirst = api.GetCutControlLcmFirst();
 			// GetCutControlLcmFirst sets the order. The second step runs only if the first
-			// succeeds, and the second step's result does not change bSuccess.
+			// succeeds, and a failure of either step clears bSuccess.
 			try
 			{
 				if(lcmFirst)
@@ -2945,19 +2945,20 @@ namespace XTAutoScan
 					// First capture then cut.
 					bSuccess = CaptureHarvestItems(out errorstr);
 					if(bSuccess == true)
-						CutHarvestItems(out errorstr);
+						bSuccess = CutHarvestItems(out errorstr);
 				}
 				else
 				{
 					// First cut then capture.
 					bSuccess = CutHarvestItems(out errorstr);
 					if(bSuccess == true)
-						CaptureHarvestItems(out errorstr);	
+						bSuccess = CaptureHarvestItems(out errorstr);	
 				}
 			}
 			catch(Exception e)
 			{
 				api.UpdateStatusBarLog("AutoScanXT Harvest Error: " + e.Message, null, null, null);
+				bSuccess = false;
 			}
 			// Whatever happens, the cut mode is returned to DASHED after harvesting.
 			api.SetCutCaptureMode(lcmCutMode.DASHED, 0);

@@ -921,9 +921,9 @@ namespace XTAutoScan
                     points.Add((System.Drawing.PointF)mr.spotsMicron[j]);
                 }
                 
-                // Only the result of the last item is returned; CopiedActGroup tells the capture
+                // An item that fails makes the result false; CopiedActGroup tells the capture
                 // group whether this region was copied before.
-                success = this.api.captureGroup.AddDrawingItem(CommonTypesParms.drawingPrimitiveTypes.Polygon
+                success &= this.api.captureGroup.AddDrawingItem(CommonTypesParms.drawingPrimitiveTypes.Polygon
                     , this.ImageScale, bLCM, mr.CopiedActGroup, tp, ep, pointscopy, points);
                 mr.CopiedActGroup = true;
                 

@@ -3057,7 +3057,7 @@ namespace XTAutoScan
 
 				// CopiedActGroup is passed before it is set, so the callee sees whether this
 				// region was already copied. ImageScale comes from the tile opened last.
-				bSuccess = api.captureGroup.AddDrawingItem(
+				bSuccess &= api.captureGroup.AddDrawingItem(
 					drawingPrimitiveTypes.dwgpPolygon, 
 					this.ImageScale, // Uses capsettings.scalefactor for this: keep constant.
 					toCapOnly, mreg.CopiedActGroup, pt, pt1, 

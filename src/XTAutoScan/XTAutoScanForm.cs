@@ -605,11 +605,15 @@ namespace XTAutoScan
         public void OpenImageFile(string imageFilename)
         {
             // new Bitmap(file) keeps the file locked while originalImage exists; the picture box
-            // shows a separate copy so overlays can be drawn on it and thrown away.
+            // shows a separate copy so overlays can be drawn on it and thrown away. The previous
+            // image's bitmaps are released once the new file has loaded.
+            Image oldImage = this.originalImage;
             this.originalImage = new Bitmap(imageFilename);
+            if (oldImage != null) oldImage.Dispose();
             Image im = new Bitmap(originalImage);
             this.pictureBox1.Height = im.Height;
             this.pictureBox1.Width = im.Width;
+            if (this.pictureBox1.Image != null) this.pictureBox1.Image.Dispose();
             this.pictureBox1.Image = im;
             this.ImageFilename = imageFilename;
             // Pixel clicks are cleared below because their coordinates only belong to the previous

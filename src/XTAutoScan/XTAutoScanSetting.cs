@@ -2339,6 +2339,7 @@ namespace XTAutoScan
                 // shows the new combined file.
                 FillTrainingFiles(textBoxPixTraining.Text);
             }
+            asctfDlg.Dispose();
         }
 
         private void CombineTrainFiles(string FileFolder, ArrayList FilenameList,

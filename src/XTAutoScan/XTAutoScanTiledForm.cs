@@ -438,6 +438,9 @@ namespace XTAutoScan
 			// The full redraw requested by DrawAutoScanROIs applies to one pass only.
 			RedrawAll = false;
 			g.Dispose();
+			shdPen.Dispose();
+			lapPen.Dispose();
+			spotPen.Dispose();
 			pictureBox1.Invalidate();
 			}
 		catch (Exception e) {

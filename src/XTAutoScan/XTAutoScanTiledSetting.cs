@@ -1380,6 +1380,7 @@ namespace XTAutoScan
 
 				FillTrainingFiles(PixelTrainFile);
 			}
+			combineForm.Dispose();
 		}
 
 		private void buttonScanOpenImage_Click(object sender, System.EventArgs e)
@@ -2002,12 +2003,14 @@ namespace XTAutoScan
 			{
 				Pen pen1 = new Pen(Color.Blue);
 				e.Graphics.DrawRectangle(pen1, SlideBorder); // in pixels
+				pen1.Dispose();
 			}
 			// Draw the current video box in red
 			if((VideoBox.Height != 0) || (VideoBox.Width != 0))
 			{
 				Pen pen2 = new Pen(Color.Red);
 				e.Graphics.DrawRectangle(pen2, VideoBox); // in pixels
+				pen2.Dispose();
 			}
 			// Draw the cap circle in green
 			if(activeCapID >= 0 && activeCapID <= 4)
@@ -2018,6 +2021,7 @@ namespace XTAutoScan
 				// centred on X, Y.
 				e.Graphics.DrawEllipse(pen3, CapLocation.X - capSize, CapLocation.Y - capSize, 
 					2 * capSize, 2 * capSize);
+				pen3.Dispose();
 				// While Whole Cap is checked, each paint re-derives the selection from the current
 				// cap position.
 				if(radioButtonWholeCap.Checked)
@@ -2033,6 +2037,7 @@ namespace XTAutoScan
 				int winyi= Math.Abs(selectionStartPoint.Y - selectionLastPoint.Y); 
 				Pen pen4 = new Pen(Color.LimeGreen, 2);
 				e.Graphics.DrawRectangle(pen4, minxi, minyi, winxi, winyi);
+				pen4.Dispose();
 			}
 		}
 

@@ -2616,10 +2616,6 @@ namespace XTAutoScan
                     msg += "\nThe valid range is [2 - 8].";
                     MessageBox.Show(this, msg, "Invalid entry for Color Patterns",
                         MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                    msg += "\nThe valid range for Color Patterns is [2 - 8].";
-                    msg += "\nThe valid range for Probability Threshold is [0 - 99].";
-                    MessageBox.Show(this, msg, "Invalid entry for Mode",
-                        MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
             }
             return iPatterns;

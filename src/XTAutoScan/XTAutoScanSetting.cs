@@ -2242,11 +2242,11 @@ namespace XTAutoScan
             }
             string[]	filenParts;
 
-            // The base name is the text before the first dot, so "a.b.pxp" yields "a". The .pxp,
+            // The base name is the text before the last dot, so "a.b.pxp" yields "a.b". The .pxp,
             // .sip and .ojp files that share that base name make up one analysis set.
             if (SplitFilename(filename, ".", out filenParts) > 0)
             {
-                CurrentTrainFile = filenParts[0];
+                CurrentTrainFile = string.Join(".", filenParts, 0, Math.Max(1, filenParts.Length - 1));
             }
             string	trainingF = string.Format("{0}\\{1}{2}", TrainingPath, CurrentTrainFile, PIXEXT);
             bool	fileExists = File.Exists(trainingF);

@@ -1878,10 +1878,10 @@ namespace XTAutoScan
 					return false; // File with inappropriate extension was selected
 				}
 				string[] splitname;
-				// The base name is taken up to the first '.', so a name like "a.b.pxp" resolves to
-				// "a".
+				// The base name is taken up to the last '.', so a name like "a.b.pxp" resolves to
+				// "a.b".
 				if(SplitFilename(filenamewpath, ".", out splitname) > 0)
-					CurrentTrainFile = splitname[0];
+					CurrentTrainFile = string.Join(".", splitname, 0, Math.Max(1, splitname.Length - 1));
 			}
 			
 			//TrainingPath plus CurrentTrainFile plus PIXEXT(.pxp)

@@ -190,8 +190,11 @@ namespace XT.Tests
 				texture.Checked = false;
 				F<TextBox>(w.Form, "textBoxScanMaxROI").Text = "5";
 				F<TextBox>(w.Form, "textBoxScanMaxROIArea").Text = "40000";     // um2, held on the window's first scan
+				int ui = Thread.CurrentThread.ManagedThreadId; bool offUi = false;
+				F<PictureBox>(w.Form, "pictureBoxTiledImage").Invalidated += (s, e) => offUi |= Thread.CurrentThread.ManagedThreadId != ui;
 
 				w.Scan();
+				Assert.False(offUi);            // the tile preview is replaced on the window's own thread
 				Assert.Empty(w.Boxes);
 				Assert.Equal(new[] { "4", "0", "Completed." }, new[] { F<Label>(w.Form, "labelTiledTotal").Text, F<Label>(w.Form, "labelTiledLeft").Text, F<Label>(w.Form, "labelTiledTime").Text });
 				TiledAutoScanSerializer saved;
@@ -222,6 +225,15 @@ namespace XT.Tests
 				Assert.True(w.Xaf.Visible);
 				Assert.Equal(new[] { last.CenterX, last.CenterY }, new[] { w.Api.hardware.StageX, w.Api.hardware.StageY });
 				Assert.True(w.Api.hardware.HeartBeat);
+				// A tile file gone, then one that cannot be read: what is shown can still be drawn on.
+				Size tile = w.Xaf.GetTileImage().Size;
+				Call(w.Form, "OpenImageFile", w.Folder + "gone.bmp");
+				w.Xaf.ClearAllOverlays();
+				Assert.Equal(tile, w.Xaf.GetTileImage().Size);
+				File.WriteAllText(w.Folder + "bad.bmp", "");
+				Call(w.Form, "OpenImageFile", w.Folder + "bad.bmp");
+				Image shown = w.Xaf.GetTileImage();
+				Assert.True(shown == null || shown.Width == tile.Width);
 			}
 		}
 
@@ -323,6 +335,11 @@ namespace XT.Tests
 				float[] stage = { w.Api.hardware.StageX, w.Api.hardware.StageY };
 				Call(w.Form, "pictureBoxTiledImage_MouseDown", null, At(110, 10));
 				Assert.Equal(stage, new[] { w.Api.hardware.StageX, w.Api.hardware.StageY });
+				// An analysis file gone while a scan runs is reported, and the scan still ends.
+				w.TileOpened = () => { w.TileOpened = null; File.Delete(Path.Combine(w.Api.files.StudyFolder, "TrainingFiles", "cells.pxp")); };
+				w.Scan();
+				Assert.Contains(w.Boxes, b => b.Contains("another analysis file"));
+				Assert.Equal("Completed.", F<Label>(w.Form, "labelTiledTime").Text);
 			}
 		}
 

@@ -605,11 +605,15 @@ namespace XTAutoScan
         public void OpenImageFile(string imageFilename)
         {
             // new Bitmap(file) keeps the file locked while originalImage exists; the picture box
-            // shows a separate copy so overlays can be drawn on it and thrown away.
+            // shows a separate copy so overlays can be drawn on it and thrown away. The previous
+            // image's bitmaps are released once the new file has loaded.
+            Image oldImage = this.originalImage;
             this.originalImage = new Bitmap(imageFilename);
+            if (oldImage != null) oldImage.Dispose();
             Image im = new Bitmap(originalImage);
             this.pictureBox1.Height = im.Height;
             this.pictureBox1.Width = im.Width;
+            if (this.pictureBox1.Image != null) this.pictureBox1.Image.Dispose();
             this.pictureBox1.Image = im;
             this.ImageFilename = imageFilename;
             // Pixel clicks are cleared below because their coordinates only belong to the previous
@@ -812,19 +816,19 @@ namespace XTAutoScan
             bool success = true;
             string errorstr;
             // The order of capture and cut follows the cut-control setting; the second step runs
-            // only if the first succeeds, and its own result is not checked.
+            // only if the first succeeds, and a failure of either fails the harvest.
             bool lcmFirst =  this.api.GetCutControlLcmFirst();
             try
             {
                 if (lcmFirst) 
                 {
                     success = this.CaptureHarvestItems(out errorstr);
-                    if (success) this.CutHarvestItems(out errorstr);
+                    if (success) success = this.CutHarvestItems(out errorstr);
                 }
                 else
                 {
                     success = this.CutHarvestItems(out errorstr);
-                    if (success) this.CaptureHarvestItems(out errorstr);
+                    if (success) success = this.CaptureHarvestItems(out errorstr);
                 }
             }
             catch (Exception ex)
@@ -921,9 +925,9 @@ namespace XTAutoScan
                     points.Add((System.Drawing.PointF)mr.spotsMicron[j]);
                 }
                 
-                // Only the result of the last item is returned; CopiedActGroup tells the capture
+                // An item that fails makes the result false; CopiedActGroup tells the capture
                 // group whether this region was copied before.
-                success = this.api.captureGroup.AddDrawingItem(CommonTypesParms.drawingPrimitiveTypes.Polygon
+                success &= this.api.captureGroup.AddDrawingItem(CommonTypesParms.drawingPrimitiveTypes.Polygon
                     , this.ImageScale, bLCM, mr.CopiedActGroup, tp, ep, pointscopy, points);
                 mr.CopiedActGroup = true;
                 

@@ -2242,11 +2242,11 @@ namespace XTAutoScan
             }
             string[]	filenParts;
 
-            // The base name is the text before the first dot, so "a.b.pxp" yields "a". The .pxp,
+            // The base name is the text before the last dot, so "a.b.pxp" yields "a.b". The .pxp,
             // .sip and .ojp files that share that base name make up one analysis set.
             if (SplitFilename(filename, ".", out filenParts) > 0)
             {
-                CurrentTrainFile = filenParts[0];
+                CurrentTrainFile = string.Join(".", filenParts, 0, Math.Max(1, filenParts.Length - 1));
             }
             string	trainingF = string.Format("{0}\\{1}{2}", TrainingPath, CurrentTrainFile, PIXEXT);
             bool	fileExists = File.Exists(trainingF);
@@ -2339,6 +2339,7 @@ namespace XTAutoScan
                 // shows the new combined file.
                 FillTrainingFiles(textBoxPixTraining.Text);
             }
+            asctfDlg.Dispose();
         }
 
         private void CombineTrainFiles(string FileFolder, ArrayList FilenameList,
@@ -2614,10 +2615,6 @@ namespace XTAutoScan
                     string  msg = "You have entered an invalid value for Mode - Color Patterns.";
                     msg += "\nThe valid range is [2 - 8].";
                     MessageBox.Show(this, msg, "Invalid entry for Color Patterns",
-                        MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                    msg += "\nThe valid range for Color Patterns is [2 - 8].";
-                    msg += "\nThe valid range for Probability Threshold is [0 - 99].";
-                    MessageBox.Show(this, msg, "Invalid entry for Mode",
                         MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
             }

@@ -1380,6 +1380,7 @@ namespace XTAutoScan
 
 				FillTrainingFiles(PixelTrainFile);
 			}
+			combineForm.Dispose();
 		}
 
 		private void buttonScanOpenImage_Click(object sender, System.EventArgs e)
@@ -1501,12 +1502,15 @@ namespace XTAutoScan
 			int cols2 = TileCols * TileW + 1;
 			int rows2 = TileRows * TileH + 1;
 			// The previous preview bitmap is disposed before it is replaced, to release its GDI
-			// handle.
-			if(pictureBoxTiledImage.Image != null)
-				pictureBoxTiledImage.Image.Dispose();
-			pictureBoxTiledImage.Width = cols2 + 5;
-			pictureBoxTiledImage.Height = rows2 + 5;
-			pictureBoxTiledImage.Image = new Bitmap(cols2, rows2);
+			// handle. This runs on the scan thread, so the picture box is changed through Invoke.
+			this.Invoke((MethodInvoker)delegate
+			{
+				if(pictureBoxTiledImage.Image != null)
+					pictureBoxTiledImage.Image.Dispose();
+				pictureBoxTiledImage.Width = cols2 + 5;
+				pictureBoxTiledImage.Height = rows2 + 5;
+				pictureBoxTiledImage.Image = new Bitmap(cols2, rows2);
+			});
 
 			float posx, posy;
 			int curRow = 0, prevRow = -1, prevCol = -1;
@@ -1874,10 +1878,10 @@ namespace XTAutoScan
 					return false; // File with inappropriate extension was selected
 				}
 				string[] splitname;
-				// The base name is taken up to the first '.', so a name like "a.b.pxp" resolves to
-				// "a".
+				// The base name is taken up to the last '.', so a name like "a.b.pxp" resolves to
+				// "a.b".
 				if(SplitFilename(filenamewpath, ".", out splitname) > 0)
-					CurrentTrainFile = splitname[0];
+					CurrentTrainFile = string.Join(".", splitname, 0, Math.Max(1, splitname.Length - 1));
 			}
 			
 			//TrainingPath plus CurrentTrainFile plus PIXEXT(.pxp)
@@ -1999,12 +2003,14 @@ namespace XTAutoScan
 			{
 				Pen pen1 = new Pen(Color.Blue);
 				e.Graphics.DrawRectangle(pen1, SlideBorder); // in pixels
+				pen1.Dispose();
 			}
 			// Draw the current video box in red
 			if((VideoBox.Height != 0) || (VideoBox.Width != 0))
 			{
 				Pen pen2 = new Pen(Color.Red);
 				e.Graphics.DrawRectangle(pen2, VideoBox); // in pixels
+				pen2.Dispose();
 			}
 			// Draw the cap circle in green
 			if(activeCapID >= 0 && activeCapID <= 4)
@@ -2015,6 +2021,7 @@ namespace XTAutoScan
 				// centred on X, Y.
 				e.Graphics.DrawEllipse(pen3, CapLocation.X - capSize, CapLocation.Y - capSize, 
 					2 * capSize, 2 * capSize);
+				pen3.Dispose();
 				// While Whole Cap is checked, each paint re-derives the selection from the current
 				// cap position.
 				if(radioButtonWholeCap.Checked)
@@ -2030,6 +2037,7 @@ namespace XTAutoScan
 				int winyi= Math.Abs(selectionStartPoint.Y - selectionLastPoint.Y); 
 				Pen pen4 = new Pen(Color.LimeGreen, 2);
 				e.Graphics.DrawRectangle(pen4, minxi, minyi, winxi, winyi);
+				pen4.Dispose();
 			}
 		}
 
@@ -2934,7 +2942,7 @@ namespace XTAutoScan
 
 			bool lcmFirst = api.GetCutControlLcmFirst();
 			// GetCutControlLcmFirst sets the order. The second step runs only if the first
-			// succeeds, and the second step's result does not change bSuccess.
+			// succeeds, and a failure of either step clears bSuccess.
 			try
 			{
 				if(lcmFirst)
@@ -2942,19 +2950,20 @@ namespace XTAutoScan
 					// First capture then cut.
 					bSuccess = CaptureHarvestItems(out errorstr);
 					if(bSuccess == true)
-						CutHarvestItems(out errorstr);
+						bSuccess = CutHarvestItems(out errorstr);
 				}
 				else
 				{
 					// First cut then capture.
 					bSuccess = CutHarvestItems(out errorstr);
 					if(bSuccess == true)
-						CaptureHarvestItems(out errorstr);	
+						bSuccess = CaptureHarvestItems(out errorstr);	
 				}
 			}
 			catch(Exception e)
 			{
 				api.UpdateStatusBarLog("AutoScanXT Harvest Error: " + e.Message, null, null, null);
+				bSuccess = false;
 			}
 			// Whatever happens, the cut mode is returned to DASHED after harvesting.
 			api.SetCutCaptureMode(lcmCutMode.DASHED, 0);
@@ -3053,7 +3062,7 @@ namespace XTAutoScan
 
 				// CopiedActGroup is passed before it is set, so the callee sees whether this
 				// region was already copied. ImageScale comes from the tile opened last.
-				bSuccess = api.captureGroup.AddDrawingItem(
+				bSuccess &= api.captureGroup.AddDrawingItem(
 					drawingPrimitiveTypes.dwgpPolygon, 
 					this.ImageScale, // Uses capsettings.scalefactor for this: keep constant.
 					toCapOnly, mreg.CopiedActGroup, pt, pt1, 
@@ -3086,6 +3095,7 @@ namespace XTAutoScan
 			{
 				MessageBox.Show(this, "Please select another analysis file.", 
 					"Invalid Analysis File", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				SetAutoScanTileRunning(false);
 				return false;
 			}
 

@@ -1103,10 +1103,10 @@ namespace ObserveTools
 			{
 				api.StopVideo();
 				api.hardware.HaltInstrument(hardwareType.hwTURRET);
-				string msg2 = api.GetMessage(msgID.ObservetoolsLensPosFail);
-				string msg1 = string.Format(msg2, retLens);
-				MessageBox.Show(msg1);
-				api.files.errorLogger.WriteToLog(msg1);
+				string msgFormat = api.GetMessage(msgID.ObservetoolsLensPosFail);
+				string msg = string.Format(msgFormat, retLens);
+				MessageBox.Show(msg);
+				api.files.errorLogger.WriteToLog(msg);
 			}
 			
 			this.Cursor = Cursors.Default;
@@ -1454,25 +1454,25 @@ namespace ObserveTools
 			magSlider1_ChangeZoom(100);
 			if(objvalue < 1 || objvalue > 7 ) 
 				return;
-			bool bRetValue = false;
-			int iTemp = -1;
+			bool lensChanged = false;
+			int newLens = -1;
 			switch(objstrings[objvalue-1])
 			{
-				case "100x": if (Button100X) bRetValue = ChangeLens(6); iTemp = 6; break;
-				case "60x": if (Button60X) bRetValue = ChangeLens(5); iTemp = 5; break;
-				case "40x": if (Button40X) bRetValue = ChangeLens(4); iTemp = 4; break;
-				case "20x": if (Button20X) bRetValue = ChangeLens(3); iTemp = 3; break;
-				case "10x": if (Button10X) bRetValue = ChangeLens(2); iTemp = 2; break;
-				case "4x": if (Button4X) bRetValue = ChangeLens(1); iTemp = 1; break;
-				case "2x": if (Button2X) bRetValue = ChangeLens(0); iTemp = 0; break;
+				case "100x": if (Button100X) lensChanged = ChangeLens(6); newLens = 6; break;
+				case "60x": if (Button60X) lensChanged = ChangeLens(5); newLens = 5; break;
+				case "40x": if (Button40X) lensChanged = ChangeLens(4); newLens = 4; break;
+				case "20x": if (Button20X) lensChanged = ChangeLens(3); newLens = 3; break;
+				case "10x": if (Button10X) lensChanged = ChangeLens(2); newLens = 2; break;
+				case "4x": if (Button4X) lensChanged = ChangeLens(1); newLens = 1; break;
+				case "2x": if (Button2X) lensChanged = ChangeLens(0); newLens = 0; break;
 			}
-			if(!bRetValue)
+			if(!lensChanged)
 			{
 				api.hardware.HaltInstrument(hardwareType.hwTURRET);
 				api.StartVideo();
 				api.UpdateOverlay();
 			}
-			api.NotifyParentForm(userControlClicks.conObjectiveChanged, userControlTypes.controlSelf, iTemp);
+			api.NotifyParentForm(userControlClicks.conObjectiveChanged, userControlTypes.controlSelf, newLens);
 		}
 
 		/// <summary>
@@ -1540,7 +1540,7 @@ namespace ObserveTools
 			{
 				pixelmicron[k] = 1;
 			}
-			FileManager.stageSerializer obj = null;
+			FileManager.stageSerializer stageSpecification = null;
 			string xmlStageFilename = api.files.GetXMLFilename(XMLFile.stageSpecification, false);
 			System.Xml.Serialization.XmlSerializer s = null;
 			System.IO.FileStream fileStage = null;
@@ -1549,7 +1549,7 @@ namespace ObserveTools
 			{
 				fileStage = new FileStream(xmlStageFilename, FileMode.Open);
 				s = new XmlSerializer(typeof(stageSerializer));
-				obj = (stageSerializer) s.Deserialize(fileStage);
+				stageSpecification = (stageSerializer) s.Deserialize(fileStage);
 				fileStage.Close();
 			} 
 			catch 
@@ -1560,15 +1560,15 @@ namespace ObserveTools
                 api.files.errorLogger.WriteToLog(
                     String.Format(msgStr, "ObserveTools", xmlStageFilename));
 			}
-			if (obj != null)
+			if (stageSpecification != null)
 			{
-				pixelmicron[6] = obj.CoefficientObjective2X;
-				pixelmicron[5] = obj.CoefficientObjective4X;
-				pixelmicron[4] = obj.CoefficientObjective10X;
-				pixelmicron[3] = obj.CoefficientObjective20X;
-				pixelmicron[2] = obj.CoefficientObjective40X;
-				pixelmicron[1] = obj.CoefficientObjective60X;
-				pixelmicron[0] = obj.CoefficientObjective100X;
+				pixelmicron[6] = stageSpecification.CoefficientObjective2X;
+				pixelmicron[5] = stageSpecification.CoefficientObjective4X;
+				pixelmicron[4] = stageSpecification.CoefficientObjective10X;
+				pixelmicron[3] = stageSpecification.CoefficientObjective20X;
+				pixelmicron[2] = stageSpecification.CoefficientObjective40X;
+				pixelmicron[1] = stageSpecification.CoefficientObjective60X;
+				pixelmicron[0] = stageSpecification.CoefficientObjective100X;
 			}
 
 			//handle available lenses for initialization
@@ -1708,10 +1708,10 @@ namespace ObserveTools
 				// 0 and their buttons stay disabled. Type values outside the array are ignored.
 				for(i = 0; i < fluoConfig.Length; i++) 
 				{
-					int j = fluoConfig[i];
-					if (j >= 0 && j < FluoAvailableCubes.Length)
+					int cubeType = fluoConfig[i];
+					if (cubeType >= 0 && cubeType < FluoAvailableCubes.Length)
 					{
-						FluoAvailableCubes[j]= i + 1;
+						FluoAvailableCubes[cubeType]= i + 1;
 					}
 				}
 			}

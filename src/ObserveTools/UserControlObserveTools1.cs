@@ -2523,7 +2523,7 @@ namespace ObserveTools
 				api.GetVideoDimensions(ref x, ref y, ref width, ref height);
 				if (magnificationFactor <= 0)
 				{
-					sForm = new Snapshotform1(api, (int) 1, filename, parentForm);
+					sForm = new Snapshotform1(api, 1, filename, parentForm);
 				} else
 				{
 					 sForm = new Snapshotform1(api, (int) magnificationFactor, filename, parentForm);

@@ -860,8 +860,7 @@ namespace ObserveTools
 				if (!OptionsOpened) 
 					return;
 
-				inspectOptionPages tab = _OptionsTab;
-				switch(tab)
+				switch(_OptionsTab)
 				{
 				    case inspectOptionPages.tabPageFluor:
 					    SetBrightness(tempfluoBrightness);
@@ -1061,7 +1060,6 @@ namespace ObserveTools
 			float indLevel_x1 = 0;
 			this.api.GetFocusBrightness(ref dummy, ref indLevel_x1);//index=1
 			tgtBrightnessIndex = (indLevel_x0 + indLevel_x1) / 2.0f;
-			string msg = string.Format("Brightness index: {0}, {1}", indLevel_x0, indLevel_x1); 
 		}
 		/// <summary>
 		/// Turret completion callback. The lens state is stored and the brightness is rescaled for
@@ -2450,7 +2448,6 @@ namespace ObserveTools
 			
 			string fluoShutterStatus = null;
 			float brightnessValue = fluoBrightness;
-			CommonTypesParms.TestTimer tt = new CommonTypesParms.TestTimer();
 			//extend exposure to compensate for decrease in brightness
 			fluoExposureTime = fluoSnapBrightness > 0 ? fluoSnapBrightness : fluoBrightness * (float)Math.Pow(2.0,(fluoCameraGain-fluoSnapCameraGain)/150);
 			// Caps the snapshot exposure at 15 s, which also bounds the sleep below.

@@ -184,8 +184,8 @@ namespace ObserveTools
 						ctrlKeyDown = true;
 						break;
 					case Keys.A | Keys.Control:
-					int ag = api.captureGroup.GetActiveCaptureGroup();
-					api.SelectItemsInGroup(ag, -1);
+					int activeGroup = api.captureGroup.GetActiveCaptureGroup();
+					api.SelectItemsInGroup(activeGroup, -1);
 					api.UpdateOverview();
 					UpdateStaticOverlay();
 					break;
@@ -274,7 +274,7 @@ namespace ObserveTools
 						return;
 
 					// retrieve image specific properties stored inside image properties
-					ASCIIEncoding a = new ASCIIEncoding();
+					ASCIIEncoding ascii = new ASCIIEncoding();
 					string s;
 					PropertyItem[] items = imageOriginal.PropertyItems;
 					int i = 0;
@@ -283,7 +283,7 @@ namespace ObserveTools
 					{
 						if (item.Type == 2)
 						{
-							s = a.GetString(item.Value);
+							s = ascii.GetString(item.Value);
 							// ASCII property values end with a terminating null, so the last
 							// character is dropped before parsing; an empty value would make
 							// Substring throw and land in the catch block.
@@ -778,10 +778,10 @@ namespace ObserveTools
 					displayImage.Dispose();
 					pictureBox1.Refresh();
 				}
-				catch (System.Exception x)
+				catch (System.Exception ex)
 				{
 					String msg = api.GetMessage(FileManager.msgID.IMAGE_MANAGER_ERROR);
-					MessageBox.Show(String.Format(msg,"SnapShot:ResizePicture", x.Message));
+					MessageBox.Show(String.Format(msg,"SnapShot:ResizePicture", ex.Message));
 				}
 			}
 		}
@@ -794,8 +794,8 @@ namespace ObserveTools
 			// on mouse-up.
 			savedDrawingTool = _drawTool;
 			this.ResetCursor();
-			int g = api.captureGroup.GetActiveCaptureGroup();
-			api.captureGroup.GetLineColors(g, ref cutColor, ref lcmColor);				
+			int activeGroup = api.captureGroup.GetActiveCaptureGroup();
+			api.captureGroup.GetLineColors(activeGroup, ref cutColor, ref lcmColor);				
 
 			float unit = imageScale;
 			// Mouse pixels become stage coordinates: scale times pixel plus the stored origin.
@@ -806,7 +806,7 @@ namespace ObserveTools
 			PointF p = new PointF(ox, oy);
 			DrawingItem foundItem = null;
 			DrawingItem item = null;
-			Int32 n = -1;
+			Int32 spotIndex = -1;
 			bool exit = false;
 
 			lastPoint.X = e.X;
@@ -833,7 +833,7 @@ namespace ObserveTools
 				for (int k=0; k<4; k++)
 				{
 					foundItem = api.captureGroup.FindDrawingItemNearPoint(k, p);
-					n = api.captureGroup.FindLaserSpotIndexNearPoint(k, p);
+					spotIndex = api.captureGroup.FindLaserSpotIndexNearPoint(k, p);
 
 					// retrieve the index for the capture group from the drawingitems index
 					int l =0;
@@ -848,7 +848,7 @@ namespace ObserveTools
 
 					// A laser spot near the point takes priority and opens the spots menu instead
 					// of the objects menu.
-					if(n!= -1)
+					if(spotIndex!= -1)
 					{
 						if( foundItem != null )
 						{
@@ -1007,7 +1007,7 @@ namespace ObserveTools
 			UpdateStatus(statustext);
 			if (api != null && api.hardware.ThreadRunning())
 				return;
-			int g = api.captureGroup.GetActiveCaptureGroup();
+			int activeGroup = api.captureGroup.GetActiveCaptureGroup();
 
 			if(_drawTool == drawingTool.PANTOOL)
 			{
@@ -1023,7 +1023,7 @@ namespace ObserveTools
 					Color c = Color.Red;
 					Color lcm = Color.Red;
 					Graphics g2 = pictureBox1.CreateGraphics(); // Graphics for window
-					api.captureGroup.GetLineColors(g, ref c, ref lcm);
+					api.captureGroup.GetLineColors(activeGroup, ref c, ref lcm);
 					// Capture lines, LCM-only drawing and opaque no-cell slides all draw in the
 					// LCM color.
 					if (_drawTool == drawingTool.CUTARROW || api.LcmOnly ||

@@ -277,8 +277,6 @@ namespace ObserveTools
 					ASCIIEncoding ascii = new ASCIIEncoding();
 					string s;
 					PropertyItem[] items = imageOriginal.PropertyItems;
-					int i = 0;
-					string level = "P{0}: iD:{1} typ:{2} len:{3}";
 					foreach (PropertyItem item in items)
 					{
 						if (item.Type == 2)
@@ -313,7 +311,6 @@ namespace ObserveTools
 								imageObj = s;
 							}
 						}
-						i++;
 					}
 
 					// Annotate the image   
@@ -995,7 +992,6 @@ namespace ObserveTools
 			startPoint.Y = e.Y;
 			lastButton = (int)e.Button;
 			lastPoint = startPoint;
-			string status = "(x, y)=(" + lastPoint.X.ToString() + "," + lastPoint.Y.ToString() + ")";
 		}
 
 		private void pictureBox1_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -1193,8 +1189,7 @@ namespace ObserveTools
 				// Short pause before turning the trackball back on; savTrackballOn is only read in
 				// this file.
 				Thread.Sleep(50);
-				actionDelegate retrieve = null;
-				api.hardware.SetTrackball( savTrackballOn ,retrieve );
+				api.hardware.SetTrackball( savTrackballOn ,null );
 			}
 
 			api.UpdateOverview();			

@@ -363,8 +363,8 @@ namespace ObserveTools
 					dig.imagex = imageX;
 					dig.imagey = imageY;
 					dig.imagescale = imageScale;
-					dig.boxx = (float)w;
-					dig.boxy = (float)h;
+					dig.boxx = w;
+					dig.boxy = h;
 
 					// Do the drawscale here then save the image if applicable
 					if (api.GetDrawScale())
@@ -1298,7 +1298,7 @@ namespace ObserveTools
 		private void MoveObjectToCaptureGroup(int groupindex)
 		{
 			dig.SetLastPoint(lastPoint);
-			dig.MoveObjectToCaptureGroup(null, (Int32)groupindex, 1f, pictureBox1.Width, pictureBox1.Height);
+			dig.MoveObjectToCaptureGroup(null, groupindex, 1f, pictureBox1.Width, pictureBox1.Height);
 			api.UpdateOverlay();
 			this.UpdateStaticOverlay();
 		}

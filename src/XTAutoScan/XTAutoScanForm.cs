@@ -158,11 +158,9 @@ namespace XTAutoScan
             // read; the location below places it at the form's bottom edge, half its width past
             // the right edge.
             XAS.Show();    // non-modal
-            // The variable names are crossed: tmpX holds a Y coordinate and tmpY an X coordinate,
-            // and SetDesktopLocation receives them in (x, y) order as (tmpY, tmpX).
-            int tmpX = this.Location.Y + this.Height - XAS.Height;
-            int tmpY = this.Location.X + this.Width - XAS.Width / 2;
-            XAS.SetDesktopLocation(tmpY, tmpX);
+            int top = this.Location.Y + this.Height - XAS.Height;
+            int left = this.Location.X + this.Width - XAS.Width / 2;
+            XAS.SetDesktopLocation(left, top);
         }
 
         /// <summary>

@@ -525,8 +525,8 @@ namespace XTAutoScan
 
         /// <summary>
         /// The image is marked valid only if all six ASCII tags are present; each tag sets its own
-        /// bit in n, so n must reach 0x3F. Scale, position and the other values keep their defaults
-        /// for any tag that is missing.
+        /// bit in tagsRead, so tagsRead must reach 0x3F. Scale, position and the other values keep
+        /// their defaults for any tag that is missing.
         /// </summary>
         private void GetImageInfo(System.Drawing.Image image)
         {
@@ -539,7 +539,7 @@ namespace XTAutoScan
             ASCIIEncoding asciiEncoding = new ASCIIEncoding();
             string sValue;
             PropertyItem[] myPropertyItems = image.PropertyItems;
-            int n = 0;
+            int tagsRead = 0;
             foreach (PropertyItem item in myPropertyItems)
             {
                 if (item.Type == 2) // ASCII string
@@ -555,36 +555,36 @@ namespace XTAutoScan
                         // Area scale is the scale squared. Example: 0.5 microns per pixel gives
                         // 0.25 square microns per pixel.
                         this.AreaScale = this.ImageScale * this.ImageScale;
-                        n |= 1;
+                        tagsRead |= 1;
                     }
                     else if (item.Id == 8894) //XTUVImageXPosition = 0x22BE
                     {
                         this.ImageX = Convert.ToSingle(sValue);
-                        n |= 2;
+                        tagsRead |= 2;
                     }
                     else if (item.Id == 8895) //XTUVImageYPosition = 0x22BF
                     {
                         this.ImageY = Convert.ToSingle(sValue);
-                        n |= 4;
+                        tagsRead |= 4;
                     }
                     else if (item.Id == 8889) //XTUVImageName = 0x22B9
                     {
                         this.ImageName = sValue;
-                        n |= 8;
+                        tagsRead |= 8;
                     }
                     else if (item.Id == 8890) //XTUVImageNotes = 0x22BA
                     {
                         this.ImageNotes = sValue;
-                        n |= 0x10;
+                        tagsRead |= 0x10;
                     }
                     else if (item.Id == 8897) //XTUVImageObjective = 0x22C1
                     {
                         this.ImageObj = sValue;
-                        n |= 0x20;
+                        tagsRead |= 0x20;
                     }
                 }
             }//foreach
-            this.XTValidImage = (n == 0x003F); //all six are read
+            this.XTValidImage = (tagsRead == 0x003F); //all six are read
             this.CheckValidXTImage();
         }
 
@@ -676,9 +676,9 @@ namespace XTAutoScan
                 }
                 //Get regions from list, draw on picture Box
                 XTAutoScanManagedLib.ManagedRegion mr;
-                int num = this.oManaged.regions.Count;
+                int regionCount = this.oManaged.regions.Count;
                 // With no regions, RedrawAll is left set, so the next region set is fully drawn.
-                if (num <= 0) return true;
+                if (regionCount <= 0) return true;
                 int ActiveCapGrpIndex = this.api.captureGroup.ActiveCaptureGroupIndex;
                 System.Drawing.Color ColorO = Color.Empty, ColorI = Color.Empty;
                 api.captureGroup.GetLineColors(ActiveCapGrpIndex, ref ColorO, ref ColorI);               
@@ -736,12 +736,12 @@ namespace XTAutoScan
         /// </summary>
         private bool GetRegionInfo(out string[] info, out bool[] regChecked)
         {
-            int num = this.MgdObjRegions.Count;
-            regChecked = new bool[num];
-            info = new string[num];
+            int regionCount = this.MgdObjRegions.Count;
+            regChecked = new bool[regionCount];
+            info = new string[regionCount];
 
             int cnt = 1;
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < regionCount; i++)
             {
                 regChecked[i] = true;
 
@@ -1529,16 +1529,16 @@ namespace XTAutoScan
             {
                 foreach (XTAutoScanManagedLib.ManagedRegion mr in Regions)
                 {
-                    // A region with no points gives num -1, and the index below throws; the catch
-                    // logs it and skips the rest of the group.
-                    int num = mr.points.Count - 1;
-                    for (int i = 0; i < num; i++)
+                    // A region with no points gives lastIndex -1, and the index below throws; the
+                    // catch logs it and skips the rest of the group.
+                    int lastIndex = mr.points.Count - 1;
+                    for (int i = 0; i < lastIndex; i++)
                     {
                         XTAutoScanManagedLib.XTPoint xtp1 = (XTAutoScanManagedLib.XTPoint)mr.points[i];
                         XTAutoScanManagedLib.XTPoint xtp2 = (XTAutoScanManagedLib.XTPoint)mr.points[i + 1];
                         g.DrawLine(p, xtp1.x, xtp1.y, xtp2.x, xtp2.y);
                     }
-                    XTAutoScanManagedLib.XTPoint xtp = (XTAutoScanManagedLib.XTPoint)mr.points[num];
+                    XTAutoScanManagedLib.XTPoint xtp = (XTAutoScanManagedLib.XTPoint)mr.points[lastIndex];
                     XTAutoScanManagedLib.XTPoint xtp3 = (XTAutoScanManagedLib.XTPoint)mr.points[0];
                     g.DrawLine(p, xtp.x, xtp.y, xtp3.x, xtp3.y); //Final closing line
                 }
@@ -1556,17 +1556,17 @@ namespace XTAutoScan
         {
             try
             {
-                int num = mr.points.Count - 1;
+                int lastIndex = mr.points.Count - 1;
                 System.Drawing.Color Col = (type == PixelType.ROI) ? Color.Red : Color.Blue;
                 System.Drawing.Pen p = new System.Drawing.Pen(Col, 3);
                 System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(this.pictureBox1.Image);
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < lastIndex; i++)
                 {
                     XTAutoScanManagedLib.XTPoint xtp = (XTAutoScanManagedLib.XTPoint)mr.points[i];
                     XTAutoScanManagedLib.XTPoint xtp2 = (XTAutoScanManagedLib.XTPoint)mr.points[i + 1];
                     g.DrawLine(p, xtp.x, xtp.y, xtp2.x, xtp2.y);
                 }
-                XTAutoScanManagedLib.XTPoint xtp3 = (XTAutoScanManagedLib.XTPoint)mr.points[num];
+                XTAutoScanManagedLib.XTPoint xtp3 = (XTAutoScanManagedLib.XTPoint)mr.points[lastIndex];
                 XTAutoScanManagedLib.XTPoint xtp4 = (XTAutoScanManagedLib.XTPoint)mr.points[0];
                 g.DrawLine(p, xtp3.x, xtp3.y, xtp4.x, xtp4.y); //Final closing line
 

@@ -518,8 +518,8 @@ namespace XTAutoScan
         private System.Drawing.PointF PixelPointToMicrons(XTAutoScanManagedLib.XTPoint xtp)
         {
            return new System.Drawing.PointF(){
-               X = (float)(xtp.x * this.ImageScale + this.ImageX)
-               , Y = (float)(xtp.y * this.ImageScale + this.ImageY)
+               X = xtp.x * this.ImageScale + this.ImageX
+               , Y = xtp.y * this.ImageScale + this.ImageY
            };
         }
 
@@ -920,7 +920,7 @@ namespace XTAutoScan
                 ArrayList pointscopy = new ArrayList(mr.uvpoints);
                 for (int j = 0; j < mr.spotsMicron.Count; j++)
                 {
-                    points.Add((System.Drawing.PointF)mr.spotsMicron[j]);
+                    points.Add(mr.spotsMicron[j]);
                 }
                 
                 // An item that fails makes the result false; CopiedActGroup tells the capture

@@ -985,7 +985,7 @@ namespace XTAutoScan
                     api.captureGroup.AddAutoScanDrawingItem(di, ref itemID, ref errStr);
                     // Laser spots are filled in only for regions with RegionBelongTo 0; in
                     // LCM-only mode these are laser spots, otherwise tacking spots.
-                    if (mr.RegionBelongTo == 0)
+                    if (mr.RegionBelongTo == (int)XTAutoScanManagedLib.BelongTo.UVCut)
                     {
                         if (XASLcmOnly || api.LcmOnly)
                         {

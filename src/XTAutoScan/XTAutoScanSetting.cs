@@ -1968,8 +1968,7 @@ namespace XTAutoScan
             {
                 try
                 {
-                    AutoScanSetPage	asTR = asTrain;
-                    switch (asTR)
+                    switch (asTrain)
                     {
                         // A successful pixel learn is the only step that unlocks the Texture and
                         // Morphology setup pages. TabPageFound guards against adding the same page

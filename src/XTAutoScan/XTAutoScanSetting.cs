@@ -2584,7 +2584,7 @@ namespace XTAutoScan
             {
                 // Probability is capped at 99 so the fraction stays below 1 and cannot carry into
                 // the pattern count.
-                ModeVal = iPatterns + (float)(iProbability / 100f);
+                ModeVal = iPatterns + (iProbability / 100f);
             }
             return ModeVal;
         }

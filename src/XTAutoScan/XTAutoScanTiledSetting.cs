@@ -1160,8 +1160,8 @@ namespace XTAutoScan
 		{
 			
 			PointF pt = new PointF(0, 0);
-			pt.X = ((float)xtp.x) * ImageScale + ImageX;
-			pt.Y = ((float)xtp.y) * ImageScale + ImageY;
+			pt.X = xtp.x * ImageScale + ImageX;
+			pt.Y = xtp.y * ImageScale + ImageY;
 			return pt;
 		}
 
@@ -1186,7 +1186,7 @@ namespace XTAutoScan
 			
 			// Tile scan and tile harvest each have their own flag. Every other action updates the
 			// overall _ProcessRunning flag.
-			switch((callbackAction)action)
+			switch(action)
 			{
 				case callbackAction.AUTOSCANXT_TILE_SCAN:
 					SetAutoScanTileRunning(bParam2);
@@ -2097,8 +2097,8 @@ namespace XTAutoScan
 			
 			System.Drawing.Graphics g = Graphics.FromImage(pictureBoxTiledImage.Image);
 			int penWidth = 2;
-			Pen penVS = new Pen(Color.GreenYellow, (float)penWidth);
-			Pen penSC = new Pen(Color.Green, (float)penWidth);
+			Pen penVS = new Pen(Color.GreenYellow, penWidth);
+			Pen penSC = new Pen(Color.Green, penWidth);
 			// The outline is shrunk by the pen width and 1 pixel so it stays inside the cell and
 			// doesn't cover neighbouring grid lines.
 			int rwidth = TileW - penWidth - 1;
@@ -2112,7 +2112,7 @@ namespace XTAutoScan
 				}
 			}
 			// Draw the activeselected tile
-			this.HighlightTile(col, row, rwidth, rheight, g, new Pen(Color.Red, (float)penWidth));
+			this.HighlightTile(col, row, rwidth, rheight, g, new Pen(Color.Red, penWidth));
 
 			pictureBoxTiledImage.Invalidate();
 			// Clean up
@@ -2609,7 +2609,7 @@ namespace XTAutoScan
 				regionCopy.Frame = mregion.Frame;
 				regionCopy.ObjID = mregion.ObjID;
 				regionCopy.iBckRoi = mregion.iBckRoi;
-				regionCopy.points = new ArrayList((System.Collections.ICollection)mregion.points);
+				regionCopy.points = new ArrayList(mregion.points);
 
 				if(mregion.points.Count > 0)
 				{// convert all these points to um.
@@ -2622,8 +2622,8 @@ namespace XTAutoScan
 						PointF pt = PixelPointToMicrons((XTPoint)mregion.points[jj]);
 						dwpIndex.Primitive.AddPoint(pt);
 					}
-					mregion.uvpoints = new ArrayList((System.Collections.ICollection)dwpIndex.Primitive.Points);
-					regionCopy.uvpoints = new ArrayList((System.Collections.ICollection)dwpIndex.Primitive.Points);
+					mregion.uvpoints = new ArrayList(dwpIndex.Primitive.Points);
+					regionCopy.uvpoints = new ArrayList(dwpIndex.Primitive.Points);
 					regionCopy.topPoint = mregion.topPoint;
 					regionCopy.endPoint = mregion.endPoint;
 					PointF mpt = PixelPointToMicrons(mregion.topPoint);
@@ -2662,8 +2662,8 @@ namespace XTAutoScan
 							XTPoint xtp = MicronsToPixelPoint(pfypt);
 							mregion.spots.Add(xtp);
 						}
-						regionCopy.spots = new ArrayList((System.Collections.ICollection)mregion.spots);
-						regionCopy.spotsMicron = new ArrayList((System.Collections.ICollection)mregion.spotsMicron);
+						regionCopy.spots = new ArrayList(mregion.spots);
+						regionCopy.spotsMicron = new ArrayList(mregion.spotsMicron);
 					}
 					else
 					{
@@ -3053,7 +3053,7 @@ namespace XTAutoScan
 				PointF pt = box.Location;
 				PointF pt1 = new PointF(box.Right, box.Bottom);
 				ArrayList pts = new ArrayList();
-				ArrayList refpts = new ArrayList((System.Collections.ICollection)mreg.uvpoints);
+				ArrayList refpts = new ArrayList(mreg.uvpoints);
 
 				for(int i=0; i < mreg.spotsMicron.Count; i++)
 				{

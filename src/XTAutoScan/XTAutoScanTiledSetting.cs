@@ -1862,7 +1862,7 @@ namespace XTAutoScan
 
 		private bool CheckTrainFiles(bool ShowERR)
 		{
-			string filenamewpath, filename;
+			string filenamewpath;
 			filenamewpath = this.cbxScanTrainingFiles.Text;
 			if((filenamewpath == null) || (filenamewpath == ""))
 				return false;
@@ -2071,8 +2071,7 @@ namespace XTAutoScan
 
 			if(col >= TileCols || row >= TileRows)
 			{
-				string sss0 = "TileSelection Error: Clicked outside image area.";
-				api.UpdateStatusBar(sss0, null, null, null);
+				api.UpdateStatusBar("TileSelection Error: Clicked outside image area.", null, null, null);
 				return;
 			}
 
@@ -2790,7 +2789,6 @@ namespace XTAutoScan
 				}
 			}
 
-			int SelRegions = CountSelectedRegions();
 			// An earlier abort (or Escape pressed while idle) does not stop this harvest.
 			this.UserEscaped = false;
 

@@ -1499,17 +1499,17 @@ namespace XTAutoScan
 			SetTiledImageDimensions(cols, rows);
 			// The preview is one cell per tile plus a 1-pixel border so the last grid line fits.
 			// For example, 4x3 tiles at 50x35 give a 201x106 bitmap.
-			int cols2 = TileCols * TileW + 1;
-			int rows2 = TileRows * TileH + 1;
+			int previewWidth = TileCols * TileW + 1;
+			int previewHeight = TileRows * TileH + 1;
 			// The previous preview bitmap is disposed before it is replaced, to release its GDI
 			// handle. This runs on the scan thread, so the picture box is changed through Invoke.
 			this.Invoke((MethodInvoker)delegate
 			{
 				if(pictureBoxTiledImage.Image != null)
 					pictureBoxTiledImage.Image.Dispose();
-				pictureBoxTiledImage.Width = cols2 + 5;
-				pictureBoxTiledImage.Height = rows2 + 5;
-				pictureBoxTiledImage.Image = new Bitmap(cols2, rows2);
+				pictureBoxTiledImage.Width = previewWidth + 5;
+				pictureBoxTiledImage.Height = previewHeight + 5;
+				pictureBoxTiledImage.Image = new Bitmap(previewWidth, previewHeight);
 			});
 
 			float posx, posy;
@@ -1545,10 +1545,10 @@ namespace XTAutoScan
 				// Columns are scanned in a serpentine order. Even columns go top to bottom and odd
 				// columns go bottom to top, so the stage never jumps back to row 0. With rows = 3,
 				// column 1 visits rows 2, 1, 0.
-				bool gotoleft = (col % 2 == 0) ? true : false;
+				bool topToBottom = (col % 2 == 0) ? true : false;
 				for(int i=0; i < rows; i++)
 				{
-					curRow = (gotoleft) ? i : rows - i - 1;
+					curRow = (topToBottom) ? i : rows - i - 1;
 
 					posy = scanP0.Y + (curRow * deltay);
 
@@ -1642,16 +1642,16 @@ namespace XTAutoScan
 			// reports through ActionCallback.
 			if(_AutoScanTileRunning)
 				WaitForProcessToEnd(AutoScanSetPage.Scan);
-			int TileRegionsFound;
-			int TotalRegionsFound = ProcessRegionsOfTile(col, row, out TileRegionsFound);
+			int firstRegionIndex;
+			int tileRegionCount = ProcessRegionsOfTile(col, row, out firstRegionIndex);
 			// Display the Find Region Results
 			double elapsed = estTimer.GetElapsedTime();
 			// The per-tile time is the elapsed time since the previous drain, so stage moves and
 			// focusing are included in it.
 			float elapsedTileTime = (float)(elapsed - LastTileTime);
 			LastTileTime = elapsed;
-			TiledAutoScan.SetTileScanDetails(col, row, (int)Selected.Yes, TileRegionsFound, 
-				TotalRegionsFound, elapsedTileTime, afLastZPos);
+			TiledAutoScan.SetTileScanDetails(col, row, (int)Selected.Yes, firstRegionIndex, 
+				tileRegionCount, elapsedTileTime, afLastZPos);
 			return true;
 		}
 		private bool AcquireTileImage(int col, int row, ImagePropValues imgVal, out bool AnalyzeTile,
@@ -1918,11 +1918,11 @@ namespace XTAutoScan
 			string newfilename = String.Format("{0}{1}{2}",FileFolder, newTrainFile, fileExt);
 			
 			ArrayList validFilenames = new ArrayList();
-			foreach(string ss in FilenameList) 
+			foreach(string trainFile in FilenameList) 
 			{
-				string s = String.Format("{0}{1}{2}",FileFolder, ss, fileExt);
-				if(System.IO.File.Exists(s))
-					validFilenames.Add(s);
+				string filePath = String.Format("{0}{1}{2}",FileFolder, trainFile, fileExt);
+				if(System.IO.File.Exists(filePath))
+					validFilenames.Add(filePath);
 			}
 			if(validFilenames.Count > 1)
 				CombineTrainFiles(validFilenames, newfilename);
@@ -2075,8 +2075,8 @@ namespace XTAutoScan
 				return;
 			}
 
-			string sss = string.Format("TileSelection: row-{0} col-{1}.", row + 1, col + 1);
-			api.UpdateStatusBar(sss, null, null, null);
+			string msg = string.Format("TileSelection: row-{0} col-{1}.", row + 1, col + 1);
+			api.UpdateStatusBar(msg, null, null, null);
 			
 			int selRegions = checkedListBoxRegions.CheckedItems.Count;
 			// The checked count is saved for the tile being left before switching, which keeps
@@ -2234,8 +2234,8 @@ namespace XTAutoScan
 			catch(Exception e)
 			{
 				// In the message, argument 0 is col and argument 1 is row.
-				string sss = string.Format("DrawGridImage exception: row-{1} col-{0} ", col, row);
-				api.UpdateStatusBarLog(sss, null, null, null);
+				string msg = string.Format("DrawGridImage exception: row-{1} col-{0} ", col, row);
+				api.UpdateStatusBarLog(msg, null, null, null);
 				api.WriteToLog(e.Message);
 			}
 			return true;
@@ -2263,8 +2263,8 @@ namespace XTAutoScan
 			}
 			catch(Exception e)
 			{
-				string sss = string.Format("DrawTileImage exception: row-{1} col-{0} ", col, row);
-				api.UpdateStatusBarLog(sss, null, null, null);
+				string msg = string.Format("DrawTileImage exception: row-{1} col-{0} ", col, row);
+				api.UpdateStatusBarLog(msg, null, null, null);
 				api.WriteToLog(e.Message);
 			}
 			return true;
@@ -2288,8 +2288,8 @@ namespace XTAutoScan
 			}
 			catch(Exception e)
 			{
-				string sss = string.Format("HighlightTile exception: row-{1} col-{0} ", col, row);
-				api.UpdateStatusBarLog(sss, null, null, null);
+				string msg = string.Format("HighlightTile exception: row-{1} col-{0} ", col, row);
+				api.UpdateStatusBarLog(msg, null, null, null);
 				api.WriteToLog(e.Message);
 			}
 			return true;
@@ -2613,24 +2613,24 @@ namespace XTAutoScan
 				if(mregion.points.Count > 0)
 				{// convert all these points to um.
 					PointF pf = PixelPointToMicrons((XTPoint)mregion.points[0]);
-					DrawingItem dwpIndex = new DrawingItem(drawingPrimitiveTypes.dwgpPolygon, pf, pf,
+					DrawingItem drawingItem = new DrawingItem(drawingPrimitiveTypes.dwgpPolygon, pf, pf,
 						pointColor, pointColor, pointColor, pointColor, 
 						api.captureGroup.pixelFilterMinimum * ImageScale);
 					for(int jj=1; jj < mregion.points.Count; jj++)
 					{
 						PointF pt = PixelPointToMicrons((XTPoint)mregion.points[jj]);
-						dwpIndex.Primitive.AddPoint(pt);
+						drawingItem.Primitive.AddPoint(pt);
 					}
-					mregion.uvpoints = new ArrayList(dwpIndex.Primitive.Points);
-					regionCopy.uvpoints = new ArrayList(dwpIndex.Primitive.Points);
+					mregion.uvpoints = new ArrayList(drawingItem.Primitive.Points);
+					regionCopy.uvpoints = new ArrayList(drawingItem.Primitive.Points);
 					regionCopy.topPoint = mregion.topPoint;
 					regionCopy.endPoint = mregion.endPoint;
 					PointF mpt = PixelPointToMicrons(mregion.topPoint);
 					PointF mpte = PixelPointToMicrons(mregion.endPoint);
-					dwpIndex.Primitive.StartBoundary = mpt;
-					dwpIndex.Primitive.EndBoundary = mpte;
+					drawingItem.Primitive.StartBoundary = mpt;
+					drawingItem.Primitive.EndBoundary = mpte;
 
-					api.captureGroup.AddAutoScanDrawingItem(dwpIndex, ref drawID, ref errorstr);	
+					api.captureGroup.AddAutoScanDrawingItem(drawingItem, ref drawID, ref errorstr);	
 
 					// UV cut regions get full laser spots when LCM only is set, and tacking spots
 					// otherwise.
@@ -2638,27 +2638,27 @@ namespace XTAutoScan
 					{// Select the LCM regions as well??
 						if(LCMOnlyChecked || api.LcmOnly)
 						{
-							dwpIndex.FillInLaserSpots(tspotRadius, touterRadius, pointColor, pointColor, 
+							drawingItem.FillInLaserSpots(tspotRadius, touterRadius, pointColor, pointColor, 
 								tpower, tduration, (int)DashedLineType.Full);
 						}
 						else
 							api.captureGroup.AddTackingSpots(AutoScanGroupIndex, drawID, 1);
 					}
 					// Now copy the DrawingItem stuff to mregion (back in pixel space)
-					dwpIndex.CalcCaptureArea();
-					dwpIndex.Primitive.CalcCutArea();
-					mregion.Size = dwpIndex.CutArea;
+					drawingItem.CalcCaptureArea();
+					drawingItem.Primitive.CalcCutArea();
+					mregion.Size = drawingItem.CutArea;
 					regionCopy.Size = mregion.Size;
 					mregion.spots = new ArrayList();
-					if(dwpIndex.LaserSpots.Count > 0)
+					if(drawingItem.LaserSpots.Count > 0)
 					{
-						for(int j=0; j < dwpIndex.LaserSpots.Count; j++)
+						for(int j=0; j < drawingItem.LaserSpots.Count; j++)
 						{// copy DrawingItem Spots (in um) to managedRegion (pixel)
-							PointF pfypt = ((DrawingPrimitive)dwpIndex.LaserSpots[j]).CenterPoint;
-							mregion.spotsMicron.Add(pfypt);
+							PointF spotCenter = ((DrawingPrimitive)drawingItem.LaserSpots[j]).CenterPoint;
+							mregion.spotsMicron.Add(spotCenter);
 							// Spots are stored both in microns and as pixels, so the overlay and
 							// capture group can each use their own units.
-							XTPoint xtp = MicronsToPixelPoint(pfypt);
+							XTPoint xtp = MicronsToPixelPoint(spotCenter);
 							mregion.spots.Add(xtp);
 						}
 						regionCopy.spots = new ArrayList(mregion.spots);
@@ -2809,10 +2809,10 @@ namespace XTAutoScan
 			{
 				// Uses the same serpentine order as the scan, so tiles are visited in acquisition
 				// order.
-				bool gotoright = (i % 2 == 0) ? true : false;
+				bool topToBottom = (i % 2 == 0) ? true : false;
 				for(int j=0; j < TileRows; j++)
 				{
-					curRow = (gotoright) ? j : TileRows - j - 1;
+					curRow = (topToBottom) ? j : TileRows - j - 1;
 					if(api.DidUserAbortOperation() || this.UserEscaped == true)
 					{
 						DisplayTimeLeft("Aborted.");

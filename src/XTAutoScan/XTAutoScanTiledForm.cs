@@ -192,7 +192,7 @@ namespace XTAutoScan
 
 			System.Text.ASCIIEncoding aEncoding = new System.Text.ASCIIEncoding();
 			string s;
-			int flag = 0;
+			int tagsFound = 0;
 			System.Drawing.Imaging.PropertyItem[] pi   = image.PropertyItems;
 			foreach (System.Drawing.Imaging.PropertyItem p in pi) {
 				if (p.Type == 2) {	// ascii string
@@ -205,27 +205,27 @@ namespace XTAutoScan
 							// Area per pixel is the square of the linear scale. For example, a
 							// scale of 0.5 per pixel gives 0.25 per pixel area.
 							_AreaScale = ImageScale * ImageScale;
-							flag |= 1;
+							tagsFound |= 1;
 							break;
 						case (int) PropertyTagId.ObjectiveX:
 							ImageX = Convert.ToSingle(s);
-							flag |= 2;
+							tagsFound |= 2;
 							break;
 						case (int) PropertyTagId.ObjectiveY:
 							ImageY = Convert.ToSingle(s);
-							flag |= 4;
+							tagsFound |= 4;
 							break;
 						case (int) PropertyTagId.ImageName:
 							ImageName = s;
-							flag |= 8;
+							tagsFound |= 8;
 							break;
 						case (int) PropertyTagId.ImageNotes:
 							ImageNotes = s;
-							flag |= 0x10;
+							tagsFound |= 0x10;
 							break;
 						case (int) PropertyTagId.ObjectiveName:
 							ImageObj = s;
-							flag |= 0x20;
+							tagsFound |= 0x20;
 							break;
 						default:
 							break;
@@ -235,7 +235,7 @@ namespace XTAutoScan
 			// Each of the six tags sets its own bit (1, 2, 4, 8, 0x10, 0x20), so 0x3f (63) means
 			// every one was found. A missing tag leaves the image flagged as not valid, though the
 			// values that were read are kept.
-			XTValidImage = (flag == 0x3f);
+			XTValidImage = (tagsFound == 0x3f);
 			if (!XTValidImage) {
 				logmsg  = "This is not a valid Drasazo XT image. You will not be able to harvest ";
 				logmsg += "the regions found by auto-scan or copy them to the active capture group.";

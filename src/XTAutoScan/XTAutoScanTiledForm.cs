@@ -253,8 +253,7 @@ namespace XTAutoScan
 			}
 		bool rtn = true;
 		if (!System.IO.File.Exists(imageFilename)) {
-			string s = "XTAutoScanTiledForm: Image file [{0}] missing or not analyzed.";
-			string logmsg = string.Format(s, imageFilename);
+			string logmsg = string.Format("XTAutoScanTiledForm: Image file [{0}] missing or not analyzed.", imageFilename);
 			api.UpdateStatusBarLog(logmsg, null, null, null);
 			// When the file is missing, the old image is replaced by a blank bitmap of the same
 			// size, so the previous tile is no longer shown. As for a loaded file, a copy is shown.

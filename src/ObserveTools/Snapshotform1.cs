@@ -1588,7 +1588,7 @@ namespace ObserveTools
 		/// </summary>
 		private void EraseSquare(Graphics g, int x, int y, int w)
 		{
-			System.Drawing.Imaging.PixelFormat PixelFormat = 0;
+			System.Drawing.Imaging.PixelFormat PixelFormat = System.Drawing.Imaging.PixelFormat.DontCare;
 			int xo = x-(int)(.5*w);
 			int yo = y-(int)(.5*w);
 			Rectangle rect = new Rectangle(xo, yo, w, w);   // This defines the region you want to take
